@@ -402,7 +402,7 @@ public class GameBreak :MonoBehaviour
 			SI_MISSION siMission = gameBreak._gWork.siMission[(int)gameBreak._gWork.playMission];
 			gameBreak.objDataWindow3.SetActive(true);
 			gameBreak._text_starName.text = gameBreak._gWork.localKingText.GetLocaliseText("OT_STR_" + _beforeStarID.ToString("000"), (int)gameBreak._gWork.language);
-			if (gameBreak._gWork.language == DefineEnum.LANGUAGE.JAPANESE)                                              //日本語時表示を追加
+			if (gameBreak._gWork.language == DefineEnum.LANGUAGE.LANGUAGE_JAPANESE)                                              //日本語時表示を追加
 			{
 				gameBreak._text_starName.text += "星";
 			}
@@ -734,7 +734,7 @@ public class GameBreak :MonoBehaviour
 			gameBreak.objDataWindow3.GetComponent<CanvasGroup>().alpha = 1;
 
 			gameBreak._text_starName.text = _starName;
-			if (gameBreak._gWork.language == DefineEnum.LANGUAGE.JAPANESE)                                              //日本語時表示を追加
+			if (gameBreak._gWork.language == DefineEnum.LANGUAGE.LANGUAGE_JAPANESE)                                              //日本語時表示を追加
 			{
 				gameBreak._text_starName.text += "星";
 			}

@@ -178,6 +178,85 @@ namespace DefineEnum
 		GAMEINFO_SEP_LR
 	}
 
+	/// <summary>
+	/// 0 means the game is playing; any other value is a pending transition.
+	/// </summary>
+	public enum GAMEINFO_STATE
+	{
+		GAMEINFO_STATE_PLAY,
+		GAMEINFO_STATE_GAMEOVER,
+		GAMEINFO_STATE_GAMECLEAR,
+		GAMEINFO_STATE_EXIT
+	}
+
+	/// <summary>
+	/// Clear level, cast from SI_MISSION.u8Rating; D is the best and gets the biggest star.
+	/// </summary>
+	public enum GI_CLEVEL
+	{
+		GI_CLEVEL_A,
+		GI_CLEVEL_B,
+		GI_CLEVEL_C,
+		GI_CLEVEL_D
+	}
+
+	public enum GI_DEST
+	{
+		GI_DEST_NONE,
+		GI_DEST_KINOKO
+	}
+
+	public enum GI_GAMETYPE
+	{
+		GI_GAMETYPE_A,
+		GI_GAMETYPE_B,
+		GI_GAMETYPE_C,
+		GI_GAMETYPE_D,
+		GI_GAMETYPE_E,
+		GI_GAMETYPE_N,
+		GI_GAMETYPE_X
+	}
+
+	/// <summary>
+	/// GI_GMODE_NORMAL is normal play, the value none of the special modes take.
+	/// </summary>
+	public enum GI_GMODE
+	{
+		GI_GMODE_NORMAL,
+		GI_GMODE_TUTORIAL,
+		GI_GMODE_TUTORIAL_B,
+		GI_GMODE_ENDING,
+		GI_GMODE_LOAD
+	}
+
+	public enum IDX_DLL
+	{
+		IDX_DLL_SELECT
+	}
+
+	/// <summary>
+	/// In the text table's column order: jp, en, fr, de, it, es, tc_tw.
+	/// </summary>
+	public enum LANGUAGE
+	{
+		LANGUAGE_JAPANESE,
+		LANGUAGE_ENGLISH,
+		LANGUAGE_FRENCH,
+		LANGUAGE_GERMAN,
+		LANGUAGE_ITALIAN,
+		LANGUAGE_SPANISH,
+		LANGUAGE_CHINESE_TW
+	}
+
+	/// <summary>
+	/// Prince motions; the name is the Animator state played.
+	/// </summary>
+	public enum OUJI_MOT
+	{
+		OUJI_MOT_HANG,
+		OUJI_MOT_LOOKUP
+	}
+
 }
 
 public interface IJalriviaXlsx

@@ -1,0 +1,194 @@
+// The host: builds the boot scene, loads the scene named on the command line, then runs a script read from
+// standard input, one command a line (see README.md).
+using System;
+using System.Collections;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+public static class Program
+{
+    const BindingFlags Members = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
+
+    public static int Main(string[] args)
+    {
+        string scene = args.Length > 0 ? args[0] : "Boot";
+        Application.persistentDataPath = Path.Combine(Environment.CurrentDirectory, "savedata");
+        Boot();
+        bool loaded = scene == "Boot";
+        string line;
+        while ((line = Console.ReadLine()) != null)
+        {
+            string[] w = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            if (w.Length == 0 || w[0].StartsWith("#"))
+                continue;
+            // set lines at the top of the script stand for the save or the mission start: they come before the scene.
+            if (!loaded && w[0] != "set")
+            {
+                SceneManager.LoadScene(scene);
+                loaded = true;
+            }
+            try
+            {
+                Run(w);
+            }
+            catch (Exception e)
+            {
+                Console.WriteLine("error: " + line + ": " + e.Message);
+            }
+        }
+        if (!loaded)
+            SceneManager.LoadScene(scene);
+        return 0;
+    }
+
+    /// <summary>Registers every scene builder, then builds the boot scene and runs its first frame.</summary>
+    public static void Boot()
+    {
+        Scenes.RegisterAll();
+        SceneManager.LoadScene("Boot");
+        Host.Frame();
+    }
+
+    static void Run(string[] w)
+    {
+        switch (w[0])
+        {
+            case "frames": Host.Frames(int.Parse(w[1])); break;
+            case "press": Host.Press(Key(w[1])); break;
+            case "hold": Host.SetKey(Key(w[1]), true); break;
+            case "release": Host.SetKey(Key(w[1]), false); break;
+            case "click": Host.Click(Named(w[1])); break;
+            case "touch": Host.Trigger(Named(w[1]), true); break;
+            case "leave": Host.Trigger(Named(w[1]), false); break;
+            case "set": Set(w[1], string.Join(" ", w.Skip(2))); break;
+            case "native": Console.WriteLine(NativeHooks.Command(w.Skip(1).ToArray())); break;
+            case "minimize": NativeHooks.SetMinimized(true); break;
+            case "restore": NativeHooks.SetMinimized(false); break;
+            case "debuglog": Mod.ModDebug.LogAllGameObjectNames(); break;
+            case "show": Console.Write(Show()); break;
+            default: Console.WriteLine("unknown command: " + w[0]); break;
+        }
+    }
+
+    static KeyCode Key(string name)
+    {
+        return (KeyCode)Enum.Parse(typeof(KeyCode), name, true);
+    }
+
+    static GameObject Named(string name)
+    {
+        GameObject go = GameObject.Find(name);
+        if (go == null)
+            throw new ArgumentException("no active object named " + name);
+        return go;
+    }
+
+    /// <summary>The screen: loaded scenes, every active Text with its path, and the log since the last show.</summary>
+    public static string Show()
+    {
+        var s = new System.Text.StringBuilder();
+        var scenes = Enumerable.Range(0, SceneManager.sceneCount).Select(i => SceneManager.GetSceneAt(i).name);
+        s.AppendLine("scenes: " + string.Join(", ", scenes));
+        foreach (string n in scenes)
+        {
+            foreach (GameObject root in SceneManager.GetSceneByName(n).GetRootGameObjects())
+            {
+                foreach (Text t in root.GetComponentsInChildren<Text>())
+                    s.AppendLine("  " + PathOf(t.transform) + ": " + t.text);
+                foreach (TMPro.TMP_Text t in root.GetComponentsInChildren<TMPro.TMP_Text>())
+                    s.AppendLine("  " + PathOf(t.transform) + ": " + t.text);
+            }
+        }
+        if (GlobalWork.Instance != null)
+        {
+            QualitySetting q = QualitySetting.Instance;
+            s.AppendLine("language: " + GlobalWork.Instance.language + ", settings: "
+                + string.Join(" | ", Enumerable.Range(0, q.ItemMax).Select(q.GetItemName)));
+        }
+        Mod.ModManager mod = Mod.ModManager.Instance;
+        if (mod != null && mod.config != null)
+            s.AppendLine("mod: " + mod.config.values + " runInBackground=" + Application.runInBackground);
+        foreach (string l in Host.Log)
+            s.AppendLine("> " + l);
+        Host.Log.Clear();
+        return s.ToString();
+    }
+
+    static string PathOf(Transform t)
+    {
+        return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
+    }
+
+    /// <summary>Sets a field of GlobalWork by path (siMission[2].u16ClearCount), or a static field (GameBreak.isStarDust).</summary>
+    public static void Set(string path, string value)
+    {
+        string[] parts = path.Split('.');
+        object target = GlobalWork.Instance;
+        int first = 0;
+        Type type = typeof(GlobalWork).Assembly.GetType(parts[0]);
+        if (type != null && parts.Length > 1)
+        {
+            target = null;
+            first = 1;
+        }
+        else
+        {
+            type = target.GetType();
+        }
+        for (int i = first; i < parts.Length; i++)
+        {
+            string name = parts[i];
+            string index = null;
+            int b = name.IndexOf('[');
+            if (b >= 0)
+            {
+                index = name.Substring(b + 1, name.Length - b - 2);
+                name = name.Substring(0, b);
+            }
+            bool last = i == parts.Length - 1;
+            FieldInfo f = type.GetField(name, Members);
+            PropertyInfo p = f == null ? type.GetProperty(name, Members) : null;
+            if (f == null && p == null)
+                throw new ArgumentException("no member " + name + " in " + type.Name);
+            Type mt = f != null ? f.FieldType : p.PropertyType;
+            if (index == null && last)
+            {
+                object v = Convert(value, mt);
+                if (f != null) f.SetValue(target, v); else p.SetValue(target, v);
+                return;
+            }
+            object member = f != null ? f.GetValue(target) : p.GetValue(target);
+            if (index != null)
+            {
+                if (member is Array arr)
+                {
+                    int k = int.Parse(index);
+                    if (last) { arr.SetValue(Convert(value, mt.GetElementType()), k); return; }
+                    member = arr.GetValue(k);
+                }
+                else if (member is IDictionary d)
+                {
+                    Type[] ga = mt.GetGenericArguments();
+                    object key = Convert(index, ga[0]);
+                    if (last) { d[key] = Convert(value, ga[1]); return; }
+                    member = d[key];
+                }
+            }
+            target = member;
+            type = member.GetType();
+        }
+    }
+
+    static object Convert(string value, Type t)
+    {
+        if (t.IsEnum)
+            return int.TryParse(value, out int n) ? Enum.ToObject(t, n) : Enum.Parse(t, value);
+        if (t == typeof(string))
+            return value;
+        return System.Convert.ChangeType(value, t, System.Globalization.CultureInfo.InvariantCulture);
+    }
+}

@@ -1,0 +1,9 @@
+// Builder of the "Select" scene: what the scene would hold.
+using UnityEngine;
+
+public static class SelectScene
+{
+    public static void Build()
+    {
+    }
+}

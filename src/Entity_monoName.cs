@@ -1,0 +1,17 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Names of the things to roll up, Resources/Data/monoName, indexed by AttachableProp.u16MonoNameIdx.
+/// CATEGORY_ID is "OT_CTG_NNN" (NNN the category number) or "" for no category.
+/// </summary>
+public class Entity_monoName : ScriptableObject
+{
+    public List<Param> list = new List<Param>();
+
+    [System.Serializable]
+    public class Param : LocalKingText.Param
+    {
+        public string CATEGORY_ID = string.Empty;
+    }
+}

@@ -1,0 +1,96 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+/// <summary>
+/// The stage's manager: registers in gWork.manGame, ticks the scene's simulation every frame, commits
+/// the mission's result and keeps the music volume while paused.
+/// </summary>
+public class GameManager : MonoBehaviour
+{
+    public HUDController hudController;
+    /// <summary>Non-zero while the screen blur runs (versus mode refuses to pause then).</summary>
+    public int sScrBlurSw;
+    public bool isEndingKinoko;
+
+    private GlobalWork gWork;
+    private PS2KatamariSimulation mSimulation;
+    private DefineEnum.IDX_DLL mDllRequest;
+    private bool mSeLowered;
+
+    void Awake()
+    {
+        gWork = SingletonMonoBehaviour<GlobalWork>.Instance;
+        gWork.manGame = this;
+    }
+
+    void Update()
+    {
+        if (mSimulation == null)
+        {
+            mSimulation = FindObjectOfType<PS2KatamariSimulation>();
+        }
+        if (mSimulation != null)
+        {
+            mSimulation.DoTick(Time.deltaTime);
+            mSimulation.UpdateMono();
+        }
+    }
+
+    /// <summary>
+    /// Commits the finished mission: one more clear of it, and for a constellation mission its best
+    /// count. The star's record stays until the result screen has shown the old one.
+    /// </summary>
+    public void sSetFlags()
+    {
+        SI_MISSION mission = gWork.siMission[(int)gWork.playMission];
+        mission.u16ClearCount++;
+        if (gWork.u8GameType == DefineEnum.GI_GAMETYPE.GI_GAMETYPE_B)
+        {
+            mission.u16CatchCount_B = Mathf.Max(mission.u16CatchCount_B, gWork.u16CatchCountB);
+        }
+    }
+
+    /// <summary>Puts the music (and the effects, if the versus pause lowered them) back to their set volume.</summary>
+    public void sVolumeDiff_End()
+    {
+        SoundController sound = SingletonMonoBehaviour<SoundController>.Instance;
+        sound.SetVolume(SoundController.eAudioMixerGroup.BGM, gWork.bgmVolume);
+        if (mSeLowered)
+        {
+            sound.SetVolume(SoundController.eAudioMixerGroup.SE, gWork.seVolume);
+            mSeLowered = false;
+        }
+    }
+
+    /// <summary>The versus pause halves the music (bgm ON) and the effects (se ON) while sw is ON; OFF ends it.</summary>
+    public void gYm_VsDispRequestVolumeDiff(int bgm, int se, int sw)
+    {
+        if (sw == Define.OFF)
+        {
+            sVolumeDiff_End();
+            return;
+        }
+        SoundController sound = SingletonMonoBehaviour<SoundController>.Instance;
+        if (bgm == Define.ON)
+        {
+            sound.SetVolume(SoundController.eAudioMixerGroup.BGM, gWork.bgmVolume * 0.5f);
+        }
+        if (se == Define.ON)
+        {
+            sound.SetVolume(SoundController.eAudioMixerGroup.SE, gWork.seVolume * 0.5f);
+            mSeLowered = true;
+        }
+    }
+
+    /// <summary>Asks for the part of the game to go to when this one exits.</summary>
+    public void gNp_DllRequest(DefineEnum.IDX_DLL dll)
+    {
+        mDllRequest = dll;
+    }
+
+    /// <summary>Leaves the stage for the requested part: the select is the main menu.</summary>
+    public void gNp_DllExit()
+    {
+        SceneManager.LoadScene(mDllRequest == DefineEnum.IDX_DLL.IDX_DLL_SELECT ? "UI_MainMenu" : mDllRequest.ToString());
+    }
+}
