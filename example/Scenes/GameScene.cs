@@ -5,5 +5,6 @@ public static class GameScene
 {
     public static void Build()
     {
+        GamePauseParts.Build();
     }
 }
