@@ -164,11 +164,11 @@ public static class Program
             object member = f != null ? f.GetValue(target) : p.GetValue(target);
             if (index != null)
             {
-                if (member is Array arr)
+                if (member is IList list)
                 {
                     int k = int.Parse(index);
-                    if (last) { arr.SetValue(Convert(value, mt.GetElementType()), k); return; }
-                    member = arr.GetValue(k);
+                    if (last) { list[k] = Convert(value, mt.IsArray ? mt.GetElementType() : mt.GetGenericArguments()[0]); return; }
+                    member = list[k];
                 }
                 else if (member is IDictionary d)
                 {

@@ -20,8 +20,8 @@ public class EndingEarthController : MonoBehaviour
         {
             Matrix4x4 mx = Matrix4x4.identity;
 
-            // m02 and m13 are not filled; the rest keep their identity values.
-            SimulationNativeMethods.GetMapRollMatrix(out mx.m00, out mx.m01, out mx.m03, out mx.m10, out mx.m11, out mx.m12, out mx.m20, out mx.m21, out mx.m22);     // C++側で計算した行列を取得
+            // The 3x3 roll fills m00..m22; the fourth row and column keep their identity values.
+            SimulationNativeMethods.GetMapRollMatrix(out mx.m00, out mx.m01, out mx.m02, out mx.m10, out mx.m11, out mx.m12, out mx.m20, out mx.m21, out mx.m22);     // C++側で計算した行列を取得
 
             // 回転
             transform.rotation = MatrixHelper.ExtractRotationFromMatrix(mx);

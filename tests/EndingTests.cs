@@ -1,0 +1,156 @@
+// The ending (EndingController, scene "Ending") and its earthlings (EndingEarthController).
+using System;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class EndingTests
+{
+    const float Dt = 0.1f;
+
+    static EndingController Start(bool skipMovie, Action setup = null)
+    {
+        EndingController.skipMovieMode = skipMovie;
+        TestHost.Start("Ending", setup);
+        return UnityEngine.Object.FindObjectOfType<EndingController>();
+    }
+
+    static GameObject Part(EndingController c, string path)
+    {
+        return c.transform.Find(path).gameObject;
+    }
+
+    static string Content(EndingController c)
+    {
+        return Part(c, "_text_content").GetComponent<Text>().text;
+    }
+
+    static float Alpha(EndingController c)
+    {
+        return Part(c, "_text_content").GetComponent<Text>().canvasRenderer.GetAlpha();
+    }
+
+    // Runs frames until cond holds, at most max; returns the frames taken.
+    static int Until(Func<bool> cond, int max)
+    {
+        for (int n = 0; n < max; n++)
+        {
+            if (cond())
+                return n;
+            Host.Frame(Dt);
+        }
+        throw new Exception("timed out");
+    }
+
+    [Fact]
+    public void FirstEnding_PlaysMovie20_ThenCountsCaughtThings_ThenLargestSize_ThenFarView()
+    {
+        EndingController c = Start(false, () =>
+        {
+            GlobalWork w = GlobalWork.Instance;
+            foreach (int no in new[] { 0, 1, 4, 10 })
+                w.siGame.u8SwMonoCatch[no] = 1;   // 0 has an empty category: not counted
+            w.siGame.oujiArray = new[] { 1, 1, 0, 1 };
+            w.siMission[3].u32ClearSize = 1234567;
+            w.siMission[7].u32ClearSize = 65000;
+        });
+        Until(() => Host.Log.Contains("movie 20 start"), 5);
+        Assert.Equal(EndingController.ENDING_TYPE.UNFINISHED_CONSTELLATION, EndingController.GetEndingType());
+        int movie = Until(c.IsEndMovie, 60);
+        Assert.InRange(movie * Dt, 2.9f, 3.5f);
+        Assert.True(Part(c, "objEnding0").activeSelf);
+        foreach (string parent in new[] { "_tran_itokoParent", "_tran_itokoParent2" })
+        {
+            Assert.True(Part(c, parent + "/OUJI02").activeSelf);
+            Assert.False(Part(c, parent + "/OUJI03").activeSelf);
+            Assert.True(Part(c, parent + "/OUJI04").activeSelf);
+        }
+        Until(() => Host.Log.Contains("BGM BGM 7"), 20);
+        Assert.Equal("Things rolled up: 3 objects", Content(c));
+        Until(() => Alpha(c) >= 1f, 30);
+        Assert.True(GlobalWork.Instance.manGame.isEndingKinoko);
+        Until(() => Content(c).StartsWith("Largest"), 100);
+        Assert.Equal("Largest size: 123m45cm6mm", Content(c));
+        Until(() => Host.Log.Contains("Ending2 StartGame(false)"), 80);
+        Assert.Contains("Ending2 StartGame(true)", Host.Log);
+        Assert.False(GlobalWork.Instance.manGame.isEndingKinoko);
+        Until(() => c.go_oujiStar.activeSelf && c.go_kinoko.activeSelf, 15);
+        Transform camera = Part(c, "_cameraKinoko").transform;
+        float z = camera.position.z;
+        Host.Frame(Dt);
+        Assert.Equal(-0.01f, camera.position.z - z, 4);
+    }
+
+    [Fact]
+    public void Replay_SkipsTheMovie_AndAllClearPicksMovie21()
+    {
+        EndingController c = Start(true);
+        Host.Frames(2, Dt);
+        Assert.True(c.IsEndMovie());
+        Assert.False(EndingController.skipMovieMode);
+        Assert.Equal(EndingController.ENDING_TYPE.FOR_EARCH, EndingController.GetEndingType());
+        Assert.DoesNotContain(Host.Log, l => l.StartsWith("movie"));
+
+        c = Start(false, () =>
+        {
+            foreach (SI_MISSION m in GlobalWork.Instance.siMission)
+                m.u16ClearCount = 1;
+        });
+        int movie = Until(c.IsEndMovie, 80);
+        Assert.Contains("movie 21 start", Host.Log);
+        Assert.InRange(movie * Dt, 3.9f, 4.5f);
+        Assert.Equal(EndingController.ENDING_TYPE.FINISHED_CONSTELLATION, EndingController.GetEndingType());
+    }
+
+    [Fact]
+    public void UnknownMovie_EndsAtOnceWithAWarning()
+    {
+        EndingController c = Start(false);
+        Part(c, "_uiMoviePlayer").GetComponent<UIMoviePlayer>().movies = new UIMoviePlayer.Movie[0];
+        Until(c.IsEndMovie, 8);
+        Assert.Contains("Warning: movie 20 not found", Host.Log);
+    }
+
+    [Fact]
+    public void WithoutEnding2_NoFarView_AndNothingFails()
+    {
+        EndingController c = Start(true);
+        UnityEngine.Object.Destroy(c.ending2.gameObject);
+        Until(() => Part(c, "_animator_kinoko").activeSelf, 200);
+        Until(() => !Part(c, "_animator_kinoko").activeSelf, 60);
+        Host.Frames(20, Dt);
+        Assert.False(c.go_oujiStar.activeSelf);
+        Assert.False(c.go_kinoko.activeSelf);
+        Assert.False(GlobalWork.Instance.manGame.GetComponent<Camera>().enabled);
+        Assert.False(GlobalWork.Instance.manGame.isEndingKinoko);
+        Assert.DoesNotContain(Host.Log, l => l.StartsWith("Exception") || l.StartsWith("Ending2"));
+    }
+
+    [Fact]
+    public void Earthling_FollowsTheMapRoll_OnlyInTheEndingMode()
+    {
+        TestHost.Start("Ending");
+        Transform earthling = GameObject.Find("Earthling").transform;
+        NativeHooks.Command(new[] { "roll", "y", "90" });
+        Host.Frame(Dt);
+        Assert.True(earthling.rotation == Quaternion.Euler(0f, 90f, 0f), earthling.rotation.eulerAngles.ToString());
+
+        GlobalWork.Instance.u8GameMode = DefineEnum.GI_GMODE.GI_GMODE_NORMAL;
+        earthling.rotation = Quaternion.Euler(0f, 45f, 0f);
+        Host.Frame(Dt);
+        Assert.True(earthling.rotation == Quaternion.Euler(0f, 45f, 0f));
+    }
+
+    [Fact]
+    public void ExtractRotationFromMatrix_TurnedAboutAllAxes()
+    {
+        Quaternion q = Quaternion.Euler(30f, 60f, 90f);
+        Vector3 x = q * Vector3.right, y = q * Vector3.up, z = q * Vector3.forward;
+        Matrix4x4 m = Matrix4x4.identity;
+        m.m00 = x.x; m.m10 = x.y; m.m20 = x.z;
+        m.m01 = y.x; m.m11 = y.y; m.m21 = y.z;
+        m.m02 = z.x; m.m12 = z.y; m.m22 = z.z;
+        Assert.True(MatrixHelper.ExtractRotationFromMatrix(m) == q);
+    }
+}
