@@ -13,7 +13,6 @@ public class GlobalManager : SingletonMonoBehaviour<GlobalManager>
     public GameObject objFade;
     public GameObject objHUDFade;
     private static readonly int[] earthChain = { 1, 2, 3, 4, 5, 6, 7, 8, 9, 10, 11, 12, 14, 15, 16, 17, 18, 19, 21 };
-    private bool gameClearUpdate;
     private float compareSize, compareAngle;
 
     public class RankingData
@@ -35,6 +34,7 @@ public class GlobalManager : SingletonMonoBehaviour<GlobalManager>
 
     private void Start()
     {
+        QualitySetting.SetWindowTitle(gWork.titleBarName);
         QualitySetting.Instance.Load();
         QualitySetting.Instance.Refresh();
     }
@@ -196,11 +196,18 @@ public class GlobalManager : SingletonMonoBehaviour<GlobalManager>
     }
 
     /// <summary>
-    /// Flags a clear for the menu to follow up.
+    /// Records the new star of the mission just cleared (after the result captured the old one): its
+    /// name number (otStrID), its size as the result shows it (katamariRadius[0] * 10) and its level.
     /// </summary>
     public void gYm_GameClearUpdate(bool flag)
     {
-        gameClearUpdate = flag;
+        if (flag)
+        {
+            SI_MISSION mission = gWork.siMission[(int)gWork.playMission];
+            mission.u32CatchRanking[0] = gWork.otStrID;
+            mission.u32ClearSize = (int)(gWork.katamariRadius[Define.PLAYER_1] * 10f);
+            mission.u8Rating = (int)gWork.u8CurrentClearLevel;
+        }
         Debug.Log("GameClearUpdate(" + flag + ")");
     }
 
@@ -215,6 +222,7 @@ public class GlobalManager : SingletonMonoBehaviour<GlobalManager>
             : gWork.katamariDiameter[Define.PLAYER_1] / Mathf.Clamp(gWork.f32ClearDiameter, 1f, float.MaxValue);
         gWork.u8CurrentClearLevel = ratio < 1.25f ? GI_CLEVEL.GI_CLEVEL_A : ratio < 1.5f ? GI_CLEVEL.GI_CLEVEL_B
             : ratio < 2f ? GI_CLEVEL.GI_CLEVEL_C : GI_CLEVEL.GI_CLEVEL_D;
+        Debug.Log("ClearLevel " + gWork.u8CurrentClearLevel);
     }
 
     /// <summary>
