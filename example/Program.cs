@@ -93,13 +93,18 @@ public static class Program
         var s = new System.Text.StringBuilder();
         var scenes = Enumerable.Range(0, SceneManager.sceneCount).Select(i => SceneManager.GetSceneAt(i).name);
         s.AppendLine("scenes: " + string.Join(", ", scenes));
-        foreach (string n in scenes)
+        var shown = scenes.Select(SceneManager.GetSceneByName).ToList();
+        if (GlobalWork.Instance != null)
+            shown.Insert(0, GlobalWork.Instance.gameObject.scene);
+        foreach (Scene sc in shown.Distinct())
         {
-            foreach (GameObject root in SceneManager.GetSceneByName(n).GetRootGameObjects())
+            foreach (GameObject root in sc.GetRootGameObjects())
             {
-                foreach (Text t in root.GetComponentsInChildren<Text>())
+                if (!root.activeInHierarchy)
+                    continue;
+                foreach (Text t in root.GetComponentsInChildren<Text>().Where(t => t.gameObject.activeInHierarchy))
                     s.AppendLine("  " + PathOf(t.transform) + ": " + t.text);
-                foreach (TMPro.TMP_Text t in root.GetComponentsInChildren<TMPro.TMP_Text>())
+                foreach (TMPro.TMP_Text t in root.GetComponentsInChildren<TMPro.TMP_Text>().Where(t => t.gameObject.activeInHierarchy))
                     s.AppendLine("  " + PathOf(t.transform) + ": " + t.text);
             }
         }

@@ -1190,14 +1190,13 @@ public class HUDManager : MonoBehaviour
 						Vector3 kiraPos = objKira.transform.localPosition;
 						// Sparkle x position depends on digit count, starting at 38, 78 or 118 for
 						// three, two or one digits, and shifts 10 per digit equal to 1, presumably
-						// because that glyph is narrower; note the /10 test for three digits
-						// checks the whole quotient, not the tens digit.
+						// because that glyph is narrower.
 						if(u16CatchCountBOld > 99) {
 							kiraPos.x = 38;
 							if(u16CatchCountBOld / 100 == 1) {
 								kiraPos.x += 10;
 							}
-							if(u16CatchCountBOld / 10 == 1) {
+							if((u16CatchCountBOld / 10) % 10 == 1) {
 								kiraPos.x += 10;
 							}
 							if(u16CatchCountBOld % 10 == 1) {

@@ -217,6 +217,7 @@ public class PS2KatamariSimulation : MonoBehaviour
             mCollectedProps.Count > 0)
         {
             HUDManager[0].ShowCollectedProp(mCollectedProps[mCollectedProps.Count - 1]);
+            mCollectedProps.Clear();
         }
     }
 
