@@ -102,9 +102,9 @@ public static class Program
             {
                 if (!root.activeInHierarchy)
                     continue;
-                foreach (Text t in root.GetComponentsInChildren<Text>().Where(t => t.gameObject.activeInHierarchy))
+                foreach (Text t in root.GetComponentsInChildren<Text>().Where(t => t.enabled && t.gameObject.activeInHierarchy))
                     s.AppendLine("  " + PathOf(t.transform) + ": " + t.text);
-                foreach (TMPro.TMP_Text t in root.GetComponentsInChildren<TMPro.TMP_Text>().Where(t => t.gameObject.activeInHierarchy))
+                foreach (TMPro.TMP_Text t in root.GetComponentsInChildren<TMPro.TMP_Text>().Where(t => t.enabled && t.gameObject.activeInHierarchy))
                     s.AppendLine("  " + PathOf(t.transform) + ": " + t.text);
             }
         }

@@ -87,6 +87,7 @@ public class EarchRotator : MonoBehaviour
 
     void Awake()
     {
+        _gWork = GlobalWork.Instance;
         _particleSystem.gameObject.SetActive(false);
 
         {

@@ -8,5 +8,6 @@ public class GoToMoonAnimator : MonoBehaviour
     public void SetRot(float rotY)
     {
         transform.localRotation = Quaternion.Euler(0f, rotY, 0f);
+        Debug.Log("GoToMoon yaw " + rotY);
     }
 }

@@ -5,5 +5,6 @@ public static class SelectScene
 {
     public static void Build()
     {
+        new GameObject("Select").AddComponent<SelectManager>();
     }
 }

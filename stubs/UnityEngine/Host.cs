@@ -34,7 +34,8 @@ namespace UnityEngine
 
         public static void Trigger(GameObject go, bool enter, Collider other = null)
         {
-            if (!go || !go.activeInHierarchy) return;
+            // As physics: nothing for an inactive object or one whose colliders are all disabled.
+            if (!go || !go.activeInHierarchy || (go.GetComponent<Collider>() != null && !System.Array.Exists(go.GetComponents<Collider>(), c => c.enabled))) return;
             foreach (Component c in go.m_comps.ToArray())
                 if (c is MonoBehaviour mb) Engine.CallByName(mb, enter ? "OnTriggerEnter" : "OnTriggerExit", other);
         }
