@@ -231,7 +231,7 @@ public class GlobalManager : SingletonMonoBehaviour<GlobalManager>
     public bool gYm_CameraCheckScaleUp(int playerNo)
     {
         Player player = gWork.player[playerNo];
-        return player != null && (int)player.GetCameraMode() == (int)GAMECAM_MODE.GAMECAM_MODE_UP;
+        return player != null && player.GetCameraMode() == Player.eCameraMode.GAMECAM_MODE_UP;
     }
 
     /// <summary>

@@ -6,22 +6,12 @@ using UnityEngine;
 /// </summary>
 public class Player : MonoBehaviour
 {
-    /// <summary>Mirrors DefineEnum.GAMECAM_MODE.</summary>
+    /// <summary>The camera modes the callers read, as DefineEnum.GAMECAM_MODE numbers them.</summary>
     public enum eCameraMode
     {
-        GAMECAM_MODE_NORMAL,
-        GAMECAM_MODE_JUMP,
-        GAMECAM_MODE_UP,
-        GAMECAM_MODE_MVMONO,
-        GAMECAM_MODE_CLEAR,
-        GAMECAM_MODE_SHOOT,
-        GAMECAM_MODE_SHOOTRET,
-        GAMECAM_MODE_ENDING_1,
-        GAMECAM_MODE_ENDING_2,
-        GAMECAM_MODE_ENDING_3,
-        GAMECAM_MODE_AREACHANGE,
-        GAMECAM_MODE_CLEAR_A,
-        GAMECAM_MODE_VS_RESULT,
+        GAMECAM_MODE_NORMAL = DefineEnum.GAMECAM_MODE.GAMECAM_MODE_NORMAL,
+        GAMECAM_MODE_JUMP = DefineEnum.GAMECAM_MODE.GAMECAM_MODE_JUMP,
+        GAMECAM_MODE_UP = DefineEnum.GAMECAM_MODE.GAMECAM_MODE_UP,
     }
 
     /// <summary>The jump camera's phase; END when no jump is on.</summary>
