@@ -48,6 +48,7 @@ public class GameManager : MonoBehaviour
         {
             mission.u16CatchCount_B = Mathf.Max(mission.u16CatchCount_B, gWork.u16CatchCountB);
         }
+        Debug.Log("SetFlags " + gWork.playMission + " clears " + mission.u16ClearCount);
     }
 
     /// <summary>Puts the music (and the effects, if the versus pause lowered them) back to their set volume.</summary>

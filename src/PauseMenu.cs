@@ -832,10 +832,6 @@ public class PauseMenu : MonoBehaviour {
 		else if(input.IsSelectDown(0, false) || this.isSelectButtonYes) {
 			if(_text_dialogYes.color.Equals(_color_enable)) {
 				isDecide = true;
-				if(!isMapChange) {
-					isGoToOujiStar = true;
-					StartCoroutine(GoToOujiStar());
-				}
 			}
 			else {
 				isCancel = true;
