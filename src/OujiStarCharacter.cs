@@ -5,6 +5,7 @@ using UnityEngine;
 /// <summary>
 /// The prince on his star and the star's main menu. While the menu is on, Up/Down choose Presents,
 /// Save or Sound and decide opens the chosen panel; the panels hand back with EnableMainMenu.
+/// The Earth screen shares the keys, so the menu is on only while the prince touches his star.
 /// </summary>
 public class OujiStarCharacter : MonoBehaviour
 {
@@ -24,7 +25,7 @@ public class OujiStarCharacter : MonoBehaviour
     private const int MENU_COUNT = 3;
 
     private RenderTexture _renderTexture;
-    private bool _mainMenu = true;
+    private bool _mainMenu;
     private int _menuIndex;
     private Vector3 _homePosition;
     private Quaternion _homeRotation;
@@ -38,6 +39,17 @@ public class OujiStarCharacter : MonoBehaviour
     private void Start()
     {
         UpdateCursor();
+        UpdatePresentAnimator();
+    }
+
+    private void OnTriggerEnter(Collider other)
+    {
+        _mainMenu = true;
+    }
+
+    private void OnTriggerExit(Collider other)
+    {
+        _mainMenu = false;
     }
 
     private void Update()
@@ -132,12 +144,13 @@ public class OujiStarCharacter : MonoBehaviour
     }
 
     /// <summary>
-    /// After a load the prince stands at home again, with the menu on its first entry.
+    /// After a load the prince stands at home again, touching his star, with the menu on its first entry.
     /// </summary>
     public void SetTouchedHome()
     {
         transform.localPosition = _homePosition;
         transform.localRotation = _homeRotation;
+        _mainMenu = true;
         _menuIndex = 0;
         UpdateCursor();
     }
