@@ -10,7 +10,7 @@ public class Entity_monoName : ScriptableObject
     public List<Param> list = new List<Param>();
 
     [System.Serializable]
-    public class Param : LocalKingText.Param
+    public class Param : Entity_eula.Param
     {
         public string CATEGORY_ID = string.Empty;
     }

@@ -118,7 +118,7 @@ public class GlobalWork : SingletonMonoBehaviour<GlobalWork>
     /// </summary>
     private void SetNames()
     {
-        strNameMono = monoName.list.ConvertAll(param => param.Get((int)language)).ToArray();
+        strNameMono = monoName.list.ConvertAll(param => LocalKingText.Text(param, (int)language)).ToArray();
         List<string> categories = new List<string>();
         for (string id = "OT_CTG_000"; localKingText.GetLocaliseText(id, (int)language) != id; id = "OT_CTG_" + categories.Count.ToString("000"))
         {

@@ -2,46 +2,27 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// The text table, Resources/Text/localKingText: rows of TEXT_ID plus one column per language.
+/// The text table, Resources/Text/localKingText: Entity_eula's sheets of TEXT_ID plus one column per language.
 /// </summary>
-public class LocalKingText : ScriptableObject
+public class LocalKingText : Entity_eula
 {
-    public List<Param> list = new List<Param>();
-    private Dictionary<string, Param> index = new Dictionary<string, Param>();
-
-    private void OnEnable()
-    {
-        foreach (Param param in list)
-        {
-            index[param.TEXT_ID] = param;
-        }
-    }
+    private static readonly string[] Columns = { "jp", "en", "fr", "de", "it", "es", "tc_tw" };
 
     /// <summary>
     /// language is (int)DefineEnum.LANGUAGE; a missing column gives English, an unknown id the id.
     /// </summary>
     public string GetLocaliseText(string textId, int language)
     {
-        Param param;
-        return index.TryGetValue(textId, out param) ? param.Get(language) : textId;
+        Dictionary<string, string> row = getParam(textId);
+        return row.Count == 0 ? textId : row[Columns[language]] ?? row["en"];
     }
 
-    [System.Serializable]
-    public class Param
+    /// <summary>
+    /// The row's column for language, or English when it has none.
+    /// </summary>
+    public static string Text(Param param, int language)
     {
-        public string TEXT_ID;
-        public string jp;
-        public string en;
-        public string fr;
-        public string de;
-        public string it;
-        public string es;
-        public string tc_tw;
-
-        public string Get(int language)
-        {
-            string[] columns = { jp, en, fr, de, it, es, tc_tw };
-            return columns[language] ?? en;
-        }
+        string[] columns = { param.jp, param.en, param.fr, param.de, param.it, param.es, param.tc_tw };
+        return columns[language] ?? param.en;
     }
 }
