@@ -31,17 +31,6 @@ public class EndingTests
         return Part(c, "_text_content").GetComponent<Text>().canvasRenderer.GetAlpha();
     }
 
-    // Runs frames until cond holds, at most max; returns the frames taken.
-    static int Until(Func<bool> cond, int max)
-    {
-        for (int n = 0; n < max; n++)
-        {
-            if (cond())
-                return n;
-            Host.Frame(Dt);
-        }
-        throw new Exception("timed out");
-    }
 
     [Fact]
     public void FirstEnding_PlaysMovie20_ThenCountsCaughtThings_ThenLargestSize_ThenFarView()
@@ -55,9 +44,9 @@ public class EndingTests
             w.siMission[3].u32ClearSize = 1234567;
             w.siMission[7].u32ClearSize = 65000;
         });
-        Until(() => Host.Log.Contains("movie 20 start"), 5);
+        TestHost.Until(Dt, () => Host.Log.Contains("movie 20 start"), 5);
         Assert.Equal(EndingController.ENDING_TYPE.UNFINISHED_CONSTELLATION, EndingController.GetEndingType());
-        int movie = Until(c.IsEndMovie, 60);
+        int movie = TestHost.Until(Dt, c.IsEndMovie, 60);
         Assert.InRange(movie * Dt, 2.9f, 3.5f);
         Assert.True(Part(c, "objEnding0").activeSelf);
         foreach (string parent in new[] { "_tran_itokoParent", "_tran_itokoParent2" })
@@ -66,16 +55,16 @@ public class EndingTests
             Assert.False(Part(c, parent + "/OUJI03").activeSelf);
             Assert.True(Part(c, parent + "/OUJI04").activeSelf);
         }
-        Until(() => Host.Log.Contains("BGM BGM 7"), 20);
+        TestHost.Until(Dt, () => Host.Log.Contains("BGM BGM 7"), 20);
         Assert.Equal("Things rolled up: 3 objects", Content(c));
-        Until(() => Alpha(c) >= 1f, 30);
+        TestHost.Until(Dt, () => Alpha(c) >= 1f, 30);
         Assert.True(GlobalWork.Instance.manGame.isEndingKinoko);
-        Until(() => Content(c).StartsWith("Largest"), 100);
+        TestHost.Until(Dt, () => Content(c).StartsWith("Largest"), 100);
         Assert.Equal("Largest size: 123m45cm6mm", Content(c));
-        Until(() => Host.Log.Contains("Ending2 StartGame(false)"), 80);
+        TestHost.Until(Dt, () => Host.Log.Contains("Ending2 StartGame(false)"), 80);
         Assert.Contains("Ending2 StartGame(true)", Host.Log);
         Assert.False(GlobalWork.Instance.manGame.isEndingKinoko);
-        Until(() => c.go_oujiStar.activeSelf && c.go_kinoko.activeSelf, 15);
+        TestHost.Until(Dt, () => c.go_oujiStar.activeSelf && c.go_kinoko.activeSelf, 15);
         Transform camera = Part(c, "_cameraKinoko").transform;
         float z = camera.position.z;
         Host.Frame(Dt);
@@ -97,7 +86,7 @@ public class EndingTests
             foreach (SI_MISSION m in GlobalWork.Instance.siMission)
                 m.u16ClearCount = 1;
         });
-        int movie = Until(c.IsEndMovie, 80);
+        int movie = TestHost.Until(Dt, c.IsEndMovie, 80);
         Assert.Contains("movie 21 start", Host.Log);
         Assert.InRange(movie * Dt, 3.9f, 4.5f);
         Assert.Equal(EndingController.ENDING_TYPE.FINISHED_CONSTELLATION, EndingController.GetEndingType());
@@ -108,7 +97,7 @@ public class EndingTests
     {
         EndingController c = Start(false);
         Part(c, "_uiMoviePlayer").GetComponent<UIMoviePlayer>().movies = new UIMoviePlayer.Movie[0];
-        Until(c.IsEndMovie, 8);
+        TestHost.Until(Dt, c.IsEndMovie, 8);
         Assert.Contains("Warning: movie 20 not found", Host.Log);
     }
 
@@ -117,8 +106,8 @@ public class EndingTests
     {
         EndingController c = Start(true);
         UnityEngine.Object.Destroy(c.ending2.gameObject);
-        Until(() => Part(c, "_animator_kinoko").activeSelf, 200);
-        Until(() => !Part(c, "_animator_kinoko").activeSelf, 60);
+        TestHost.Until(Dt, () => Part(c, "_animator_kinoko").activeSelf, 200);
+        TestHost.Until(Dt, () => !Part(c, "_animator_kinoko").activeSelf, 60);
         Host.Frames(20, Dt);
         Assert.False(c.go_oujiStar.activeSelf);
         Assert.False(c.go_kinoko.activeSelf);

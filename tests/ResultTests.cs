@@ -40,17 +40,6 @@ public class ResultTests
     static bool Logged(string line) => Host.Log.Contains(line);
     static bool InMainMenu() => Logged("Scene loaded: UI_MainMenu");
 
-    // Runs frames until cond holds, at most max; returns the frames taken.
-    static int Until(Func<bool> cond, int max)
-    {
-        for (int n = 0; n < max; n++)
-        {
-            if (cond())
-                return n;
-            Host.Frame(Dt);
-        }
-        throw new Exception("timed out");
-    }
 
     [Fact]
     public void Stardust_KingsMessage_ThenCrash_ThenDust_ThenMainMenu_StartIgnoredDuringMessage()
@@ -59,7 +48,7 @@ public class ResultTests
         MsgSys msg = GlobalWork.Instance.objMessage.GetComponent<MsgSys>();
         Image cover = GlobalManager.Instance.objFade.GetComponent<Image>();
         Assert.False(Active(gb, "_image_back"));
-        Until(() => msg.textWindow.gameObject.activeSelf, 12);
+        TestHost.Until(Dt, () => msg.textWindow.gameObject.activeSelf, 12);
         Assert.Equal(0f, cover.canvasRenderer.GetAlpha());
         string page1 = msg.textWindow.text;
         Host.Press(KeyCode.Space);
@@ -70,22 +59,22 @@ public class ResultTests
         Host.Frames(2, Dt);
         Assert.NotEqual(page1, msg.textWindow.text);
         Host.Press(KeyCode.Return);
-        Until(() => Active(gb, "_animator_kingCrash"), 5);
+        TestHost.Until(Dt, () => Active(gb, "_animator_kingCrash"), 5);
         Assert.False(msg.textWindow.gameObject.activeSelf);
         Assert.True(Active(gb, "_image_back") && Active(gb, "_image_skip"));
         Assert.Equal(6, GlobalWork.Instance.siGame.u16StarDustCount);
-        Until(() => Logged("SE SELECT 22"), 10);
+        TestHost.Until(Dt, () => Logged("SE SELECT 22"), 10);
         Assert.True(Logged("BGM BGM 4") && Active(gb, "_rect_kingCrachParticle"));
         Assert.InRange(Part(gb, "_image_skip").GetComponent<CanvasGroup>().alpha, 0.3f, 0.9f);   // the skip image pulses
         Assert.False(Active(gb, "_fade2D"));
-        Until(() => Active(gb, "_fade2D"), 20);
+        TestHost.Until(Dt, () => Active(gb, "_fade2D"), 20);
         Assert.Equal(6, Enumerable.Range(0, 10).Count(i => Active(gb, "_image_starDustArray" + i)));
         Assert.True(Active(gb, "_animator_starDust"));
         Assert.False(Active(gb, "_image_star"));
-        Until(() => Name(gb) == "Stardust", 10);
+        TestHost.Until(Dt, () => Name(gb) == "Stardust", 10);
         Assert.Equal(1f, WindowAlpha(gb));
         Assert.Equal("", Size(gb));
-        int wait = Until(InMainMenu, 60);
+        int wait = TestHost.Until(Dt, InMainMenu, 60);
         Assert.InRange(wait, 40, 50);   // the fade clears (0.45 s), 3 s wait, 1 s fade to black
     }
 
@@ -94,22 +83,22 @@ public class ResultTests
     {
         GameBreak gb = Start(true, GAMEINFO_MIS.GAMEINFO_MIS_03, 0);
         MsgSys msg = GlobalWork.Instance.objMessage.GetComponent<MsgSys>();
-        Until(() => msg.textWindow.gameObject.activeSelf, 12);
+        TestHost.Until(Dt, () => msg.textWindow.gameObject.activeSelf, 12);
         Host.Press(KeyCode.Return);
         Host.Frames(2, Dt);
         Host.Press(KeyCode.Return);
-        Until(() => Active(gb, "_animator_kingCrash"), 5);
+        TestHost.Until(Dt, () => Active(gb, "_animator_kingCrash"), 5);
         Host.Press(KeyCode.Space);
         Host.Frame(Dt);
         Assert.True(GlobalManager.Instance.objFade.activeSelf);
-        Assert.InRange(Until(InMainMenu, 15), 9, 11);
+        Assert.InRange(TestHost.Until(Dt, InMainMenu, 15), 9, 11);
     }
 
     [Fact]
     public void FirstClear_NewStarOnly_NameFromTopCategory_SizeFromRadius_RecordWritten()
     {
         GameBreak gb = Start(false, GAMEINFO_MIS.GAMEINFO_MIS_22, 1, w => w.u8CurrentClearLevel = GI_CLEVEL.GI_CLEVEL_C);
-        Until(() => Active(gb, "_image_skip"), 10);
+        TestHost.Until(Dt, () => Active(gb, "_image_skip"), 10);
         GlobalWork w = GlobalWork.Instance;
         Assert.Equal(3, w.otStrID);
         Assert.Equal(Define.ON, w.siGame.u8SwAppearNewConstellation);
@@ -120,10 +109,10 @@ public class ResultTests
         Assert.True(Active(gb, "_animator_flashStar") && Logged("SE SELECT 20"));
         Assert.Equal(new Vector3(2, 2, 2), Part(gb, "_image_defaultStar").transform.localScale);
         Assert.False(Active(gb, "objDataWindow3"));
-        Until(() => Active(gb, "objDataWindow3"), 25);
+        TestHost.Until(Dt, () => Active(gb, "objDataWindow3"), 25);
         Assert.Equal("Pencil", Name(gb));
         Assert.Equal("1cm2mm", Size(gb));
-        Until(InMainMenu, 80);
+        TestHost.Until(Dt, InMainMenu, 80);
         Assert.False(Logged("SE SELECT 22"));
     }
 
@@ -135,27 +124,27 @@ public class ResultTests
             w.siMission[22].u32CatchRanking[0] = 7;
             w.siMission[22].u32ClearSize = 45678;
         });
-        Until(() => Active(gb, "objDataWindow3"), 10);
+        TestHost.Until(Dt, () => Active(gb, "objDataWindow3"), 10);
         Assert.Equal("Cake", Name(gb));
         Assert.Equal("4m56cm7mm", Size(gb));
         Assert.Equal(0, GlobalWork.Instance.siGame.u8SwAppearNewConstellation);
-        Until(() => WindowAlpha(gb) >= 1f, 20);
+        TestHost.Until(Dt, () => WindowAlpha(gb) >= 1f, 20);
         Assert.False(Active(gb, "_animator_kingCrash"));
-        Until(() => Active(gb, "_animator_kingCrash"), 5);
-        Until(() => Logged("SE SELECT 22"), 10);
+        TestHost.Until(Dt, () => Active(gb, "_animator_kingCrash"), 5);
+        TestHost.Until(Dt, () => Logged("SE SELECT 22"), 10);
         Assert.Equal(0f, WindowAlpha(gb));
         Assert.False(Active(gb, "_animator_flashStar"));
-        Until(() => Active(gb, "_animator_flashStar"), 15);
-        Until(() => Name(gb) == "Pencil", 25);
+        TestHost.Until(Dt, () => Active(gb, "_animator_flashStar"), 15);
+        TestHost.Until(Dt, () => Name(gb) == "Pencil", 25);
         Assert.Equal("1cm2mm", Size(gb));
-        Until(InMainMenu, 80);
+        TestHost.Until(Dt, InMainMenu, 80);
     }
 
     [Fact]
     public void NoCollectedCategory_GivesTheDefaultStarName()
     {
         GameBreak gb = Start(false, GAMEINFO_MIS.GAMEINFO_MIS_22, 1, w => w.dicCollectedCategory.Clear());
-        Until(() => Active(gb, "objDataWindow3"), 40);
+        TestHost.Until(Dt, () => Active(gb, "objDataWindow3"), 40);
         Assert.Equal("Star", Name(gb));
         Assert.Equal(2, GlobalWork.Instance.otStrID);
     }

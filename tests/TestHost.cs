@@ -24,4 +24,16 @@ public static class TestHost
     {
         return Program.Show();
     }
+
+    /// <summary>Runs frames of dt until cond holds, at most max; returns the frames taken.</summary>
+    public static int Until(float dt, Func<bool> cond, int max)
+    {
+        for (int n = 0; n < max; n++)
+        {
+            if (cond())
+                return n;
+            Host.Frame(dt);
+        }
+        throw new Exception("timed out");
+    }
 }
