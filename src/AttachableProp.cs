@@ -66,10 +66,7 @@ public class AttachableProp : MonoBehaviour
     public void DispProcess(Vector3 cameraPosition)
     {
         isDisp = true;
-        foreach (Renderer r in GetComponentsInChildren<Renderer>(true))
-        {
-            r.enabled = true;
-        }
+        SingletonMonoBehaviour<GlobalManager>.Instance.SetRender(gameObject, true);
     }
 
     private void SetRenderers(bool on)

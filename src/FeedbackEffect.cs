@@ -1,8 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// The screen effect on the top HUD camera; it is enabled only while the screen fades out, and the
-/// pause menu refuses to open while it is.
+/// The screen effect on the top HUD camera; the pause menu refuses to open while it is enabled.
 /// </summary>
 public class FeedbackEffect : MonoBehaviour
 {

@@ -72,12 +72,12 @@ public class OujiStarCharacter : MonoBehaviour
         if (move != 0)
         {
             _menuIndex = (_menuIndex + move) % MENU_COUNT;
-            PlaySe(OujiStarManager.UiSoundEnum.CURSOR);
+            OujiStarManager.PlaySe(OujiStarManager.UiSoundEnum.CURSOR);
             UpdateCursor();
         }
         else if (input.IsSelectDown(0))
         {
-            PlaySe(OujiStarManager.UiSoundEnum.OK);
+            OujiStarManager.PlaySe(OujiStarManager.UiSoundEnum.OK);
             _mainMenu = false;
             StartCoroutine(OpenPanel(_menuIndex));
         }
@@ -107,11 +107,6 @@ public class OujiStarCharacter : MonoBehaviour
         {
             _go_menuCursor[i].SetActive(i == _menuIndex);
         }
-    }
-
-    private void PlaySe(OujiStarManager.UiSoundEnum se)
-    {
-        SingletonMonoBehaviour<SoundController>.Instance.Play(SoundController.eChannel.SE, SoundData.eClipGroup.CommonBank, (int)se);
     }
 
     public RenderTexture GetRenderTexture()

@@ -9,4 +9,9 @@ public class OujiStarManager
         OK = 1,
         CURSOR = 2
     }
+
+    public static void PlaySe(UiSoundEnum se)
+    {
+        SingletonMonoBehaviour<SoundController>.Instance.Play(SoundController.eChannel.SE, SoundData.eClipGroup.CommonBank, (int)se);
+    }
 }

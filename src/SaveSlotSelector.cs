@@ -89,7 +89,7 @@ public class SaveSlotSelector : MonoBehaviour
         {
             int move = input.Pad(0).IsDown(InputStatus.KeyMap.Up) ? _text_slot.Length - 1 : 1;
             _cursor = (_cursor + move) % _text_slot.Length;
-            PlaySe(OujiStarManager.UiSoundEnum.CURSOR);
+            OujiStarManager.PlaySe(OujiStarManager.UiSoundEnum.CURSOR);
             Refresh();
         }
         else if (input.IsSelectDown(0))
@@ -98,14 +98,14 @@ public class SaveSlotSelector : MonoBehaviour
             {
                 return;
             }
-            PlaySe(OujiStarManager.UiSoundEnum.OK);
+            OujiStarManager.PlaySe(OujiStarManager.UiSoundEnum.OK);
             _afterDialog = true;
             _uiOujiStarSave.ShowDialogBranch(Localise(_isSave ? "UI_SAVE_CONFIRM" : "UI_LOAD_CONFIRM"),
                 _isSave ? (UnityEngine.Events.UnityAction)WriteSlot : ReadSlotIntoGame, Refresh, Refresh);
         }
         else if (input.IsChancelDown(0))
         {
-            PlaySe(OujiStarManager.UiSoundEnum.CANCEL);
+            OujiStarManager.PlaySe(OujiStarManager.UiSoundEnum.CANCEL);
             Close();
         }
     }
@@ -212,10 +212,5 @@ public class SaveSlotSelector : MonoBehaviour
     {
         GlobalWork gWork = SingletonMonoBehaviour<GlobalWork>.Instance;
         return gWork.localKingText.GetLocaliseText(id, (int)gWork.language);
-    }
-
-    private void PlaySe(OujiStarManager.UiSoundEnum se)
-    {
-        SingletonMonoBehaviour<SoundController>.Instance.Play(SoundController.eChannel.SE, SoundData.eClipGroup.CommonBank, (int)se);
     }
 }

@@ -56,21 +56,11 @@ public class SelectManager : MonoBehaviour
     /// </summary>
     public static string GetConstellationUnit(GlobalWork gWork, GAMEINFO_MIS mission)
     {
-        switch (mission)
-        {
-            case GAMEINFO_MIS.GAMEINFO_MIS_11:
-            case GAMEINFO_MIS.GAMEINFO_MIS_12:
-            case GAMEINFO_MIS.GAMEINFO_MIS_14:
-            case GAMEINFO_MIS.GAMEINFO_MIS_15:
-            case GAMEINFO_MIS.GAMEINFO_MIS_16:
-            case GAMEINFO_MIS.GAMEINFO_MIS_18:
-                return gWork.localKingText.GetLocaliseText("UI_ERT_UNIT_" + ((int)mission).ToString("D2"), (int)gWork.language);
-        }
-        return string.Empty;
+        return gWork.localKingText.GetLocaliseText("UI_ERT_UNIT_" + ((int)mission).ToString("D2"), (int)gWork.language);
     }
 
     /// <summary>
-    /// Sets up the King's briefing for gWork.playMission (its data is loaded just before).
+    /// The King's briefing is not in the files: this only logs gWork.playMission.
     /// </summary>
     public void gTj_InitLecture()
     {

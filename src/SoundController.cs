@@ -18,33 +18,24 @@ public class SoundController : SingletonMonoBehaviour<SoundController>
         SE
     }
 
-    private readonly float[] volume = { 1f, 1f };
-    private readonly int[] playing = { -1, -1 };
-    private readonly bool[] paused = new bool[2];
-
     public void Play(eChannel channel, SoundData.eClipGroup group, int clip, bool loop = false, float vol = 1f,
         float delay = 0f, float pitch = 1f, float fadeTime = 0f)
     {
-        playing[(int)channel] = clip;
-        paused[(int)channel] = false;
         Host.Print(channel + " " + group + " " + clip);
     }
 
     public void Stop(eChannel channel, float fadeTime = 0f, bool all = false)
     {
-        playing[(int)channel] = -1;
         Host.Print(channel + " stop");
     }
 
     public void Pause(eChannel channel)
     {
-        paused[(int)channel] = true;
         Host.Print(channel + " pause");
     }
 
     public void UnPause(eChannel channel)
     {
-        paused[(int)channel] = false;
         Host.Print(channel + " unpause");
     }
 
@@ -53,7 +44,6 @@ public class SoundController : SingletonMonoBehaviour<SoundController>
     /// </summary>
     public void SetVolume(eAudioMixerGroup group, float value)
     {
-        volume[(int)group] = value;
         Host.Print("vol " + group + " " + value.ToString("G6", CultureInfo.InvariantCulture));
     }
 }

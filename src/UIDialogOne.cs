@@ -30,20 +30,15 @@ public class UIDialogOne : MonoBehaviour
         }
         if (input.IsSelectDown(0))
         {
-            PlaySe(OujiStarManager.UiSoundEnum.OK);
+            OujiStarManager.PlaySe(OujiStarManager.UiSoundEnum.OK);
             gameObject.SetActive(false);
             _eventYes.Invoke();
         }
         else if (input.IsChancelDown(0))
         {
-            PlaySe(OujiStarManager.UiSoundEnum.CANCEL);
+            OujiStarManager.PlaySe(OujiStarManager.UiSoundEnum.CANCEL);
             gameObject.SetActive(false);
             _eventCancel.Invoke();
         }
-    }
-
-    private void PlaySe(OujiStarManager.UiSoundEnum se)
-    {
-        SingletonMonoBehaviour<SoundController>.Instance.Play(SoundController.eChannel.SE, SoundData.eClipGroup.CommonBank, (int)se);
     }
 }

@@ -35,18 +35,18 @@ public class UIDialogYesNo : MonoBehaviour
         {
             if (input.Pad(0).IsDown(InputStatus.KeyMap.Left) || input.Pad(0).IsDown(InputStatus.KeyMap.Right))
             {
-                PlaySe(OujiStarManager.UiSoundEnum.CURSOR);
+                OujiStarManager.PlaySe(OujiStarManager.UiSoundEnum.CURSOR);
                 selectedYes = !selectedYes;
             }
             else if (input.IsSelectDown(0))
             {
-                PlaySe(OujiStarManager.UiSoundEnum.OK);
+                OujiStarManager.PlaySe(OujiStarManager.UiSoundEnum.OK);
                 Close(selectedYes ? _eventYes : _eventNo);
                 return;
             }
             else if (input.IsChancelDown(0))
             {
-                PlaySe(OujiStarManager.UiSoundEnum.CANCEL);
+                OujiStarManager.PlaySe(OujiStarManager.UiSoundEnum.CANCEL);
                 Close(_eventCancel);
                 return;
             }
@@ -61,10 +61,5 @@ public class UIDialogYesNo : MonoBehaviour
         // Closed before the event, so a listener may open a dialog again.
         gameObject.SetActive(false);
         e.Invoke();
-    }
-
-    private void PlaySe(OujiStarManager.UiSoundEnum se)
-    {
-        SingletonMonoBehaviour<SoundController>.Instance.Play(SoundController.eChannel.SE, SoundData.eClipGroup.CommonBank, (int)se);
     }
 }

@@ -2,7 +2,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine.SceneManagement;
 
 namespace UnityEngine
@@ -14,7 +13,6 @@ namespace UnityEngine
         [NonSerialized] internal bool m_active = true, m_dying;
         [NonSerialized] internal SceneData m_scene;
         public int layer { get; set; }
-        public string tag { get; set; } = "Untagged";
 
         public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, new Type[0]) { }
@@ -44,19 +42,15 @@ namespace UnityEngine
             if (was != activeInHierarchy) Engine.ActiveChanged(this, !was);
         }
 
-        public bool CompareTag(string t) { return tag == t; }
-
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
         public Component AddComponent(Type type) { return Engine.AddComponent(this, type, true); }
 
         public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
         public Component GetComponent(Type type) { foreach (Component c in m_comps) if (type.IsInstanceOfType(c)) return c; return null; }
         public T[] GetComponents<T>() { List<T> l = new List<T>(); Collect(this, l, false, false); return l.ToArray(); }
-        public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
-        public T GetComponentInChildren<T>(bool includeInactive) { List<T> l = new List<T>(); Collect(this, l, true, includeInactive, true); return l.Count > 0 ? l[0] : default(T); }
+        public T GetComponentInChildren<T>() { List<T> l = new List<T>(); Collect(this, l, true, false, true); return l.Count > 0 ? l[0] : default(T); }
         public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) { List<T> l = new List<T>(); Collect(this, l, true, includeInactive); return l.ToArray(); }
-        public T GetComponentInParent<T>() { for (Transform t = m_transform; t != null; t = t.m_parent) { T c = t.m_go.GetComponent<T>(); if (c != null) return c; } return default(T); }
 
         // Searches the object itself always, then its children that are active (all of them with includeInactive).
         static bool Collect<T>(GameObject go, List<T> l, bool children, bool includeInactive, bool firstOnly = false)
@@ -103,16 +97,11 @@ namespace UnityEngine
 
         public GameObject gameObject { get { return m_go; } }
         public Transform transform { get { return m_go?.m_transform; } }
-        public string tag { get { return m_go.tag; } set { m_go.tag = value; } }
-        public bool CompareTag(string t) { return m_go.tag == t; }
         public T GetComponent<T>() { return m_go.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return m_go.GetComponent(type); }
         public T[] GetComponents<T>() { return m_go.GetComponents<T>(); }
-        public T GetComponentInChildren<T>() { return m_go.GetComponentInChildren<T>(false); }
-        public T GetComponentInChildren<T>(bool includeInactive) { return m_go.GetComponentInChildren<T>(includeInactive); }
+        public T GetComponentInChildren<T>() { return m_go.GetComponentInChildren<T>(); }
         public T[] GetComponentsInChildren<T>() { return m_go.GetComponentsInChildren<T>(false); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) { return m_go.GetComponentsInChildren<T>(includeInactive); }
-        public T GetComponentInParent<T>() { return m_go.GetComponentInParent<T>(); }
     }
 
     public class Behaviour : Component
@@ -129,22 +118,12 @@ namespace UnityEngine
 
     public class MonoBehaviour : Behaviour
     {
-
-        public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine, null); }
-        public Coroutine StartCoroutine(string methodName)
-        {
-            MethodInfo m = Engine.FindMethod(GetType(), methodName, 0);
-            if (m == null) { Debug.LogError("Coroutine '" + methodName + "' couldn't be started!"); return null; }
-            return Engine.StartCoroutine(this, (IEnumerator)m.Invoke(this, null), methodName);
-        }
+        public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
         public void StopCoroutine(IEnumerator routine) { Engine.StopCoroutines(this, c => c.m_routine == routine); }
         public void StopCoroutine(Coroutine routine) { Engine.StopCoroutines(this, c => c == routine); }
-        public void StopCoroutine(string methodName) { Engine.StopCoroutines(this, c => c.m_method == methodName); }
         public void StopAllCoroutines() { Engine.StopCoroutines(this, c => true); }
 
         public void Invoke(string methodName, float time) { Engine.invokes.Add(new Engine.InvokeEntry { owner = this, name = methodName, due = Time.s_time + time }); }
-        public void CancelInvoke() { Engine.invokes.RemoveAll(i => i.owner == (object)this); }
-        public void CancelInvoke(string methodName) { Engine.invokes.RemoveAll(i => i.owner == (object)this && i.name == methodName); }
     }
 
     public class YieldInstruction { }
@@ -153,10 +132,9 @@ namespace UnityEngine
     {
         internal MonoBehaviour m_owner;
         internal IEnumerator m_routine;
-        internal string m_method;
-        internal bool m_done, m_endOfFrame, m_running;
+        internal bool m_done, m_running;
         internal int m_readyFrame;
-        internal double m_resumeAt = -1, m_resumeAtReal = -1;
+        internal double m_resumeAt = -1;
         internal object m_waitFor;
         internal Coroutine m_waiter;
     }
@@ -166,35 +144,9 @@ namespace UnityEngine
         internal float m_Seconds;
         public WaitForSeconds(float seconds) { m_Seconds = seconds; }
     }
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
-
-    public abstract class CustomYieldInstruction : IEnumerator
-    {
-        public abstract bool keepWaiting { get; }
-        public object Current { get { return null; } }
-        public bool MoveNext() { return keepWaiting; }
-        public virtual void Reset() { }
-    }
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> m_pred;
-        public WaitUntil(Func<bool> predicate) { m_pred = predicate; }
-        public override bool keepWaiting { get { return !m_pred(); } }
-    }
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> m_pred;
-        public WaitWhile(Func<bool> predicate) { m_pred = predicate; }
-        public override bool keepWaiting { get { return m_pred(); } }
-    }
 
     public class AsyncOperation : YieldInstruction
     {
-        internal bool m_done;
-        bool m_allow = true;
-        public bool isDone { get { return m_done; } }
-        public float progress { get { return m_done ? 1f : m_allow ? 0f : 0.9f; } }
-        public bool allowSceneActivation { get { return m_allow; } set { m_allow = value; if (value) Engine.ApplySceneOpsIfIdle(); } }
-        internal void Complete() { m_done = true; }
+        public bool isDone { get; internal set; }
     }
 }

@@ -23,11 +23,10 @@ namespace UnityEngine
         public static void Click(GameObject go)
         {
             if (!go || !go.activeInHierarchy) return;
-            PointerEventData data = new PointerEventData(EventSystem.current);
-            foreach (Component c in go.m_comps.ToArray())
+            foreach (UI.Button b in go.GetComponents<UI.Button>())
             {
-                if (!(c is IPointerClickHandler h) || (c is Behaviour b && !b.isActiveAndEnabled)) continue;
-                try { h.OnPointerClick(data); }
+                if (!b.isActiveAndEnabled) continue;
+                try { b.onClick.Invoke(); }
                 catch (Exception e) { Engine.LogException(e); }
             }
         }
@@ -72,8 +71,7 @@ namespace UnityEngine
             if (!typeof(Object).IsAssignableFrom(t)) return null;
             if (t == typeof(Renderer)) return typeof(MeshRenderer);
             if (t == typeof(Collider)) return typeof(BoxCollider);
-            if (t == typeof(UI.Graphic) || t == typeof(UI.MaskableGraphic)) return typeof(UI.Image);
-            if (t == typeof(UI.Selectable)) return typeof(UI.Button);
+            if (t == typeof(UI.Graphic)) return typeof(UI.Image);
             if (t == typeof(TMPro.TMP_Text)) return typeof(TMPro.TextMeshProUGUI);
             if (t == typeof(Texture)) return typeof(Texture2D);
             return t.IsAbstract || t == typeof(Object) || t == typeof(Component) ? null : t;
@@ -115,7 +113,7 @@ namespace UnityEngine
         internal static readonly List<InvokeEntry> invokes = new List<InvokeEntry>();
         static readonly List<Behaviour> pending = new List<Behaviour>();
         static readonly List<Coroutine> coroutines = new List<Coroutine>();
-        static readonly List<KeyValuePair<Object, double>> destroys = new List<KeyValuePair<Object, double>>();
+        static readonly List<Object> destroys = new List<Object>();
         static readonly List<SceneOp> sceneOps = new List<SceneOp>();
         static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
         internal static SceneData active, ddol, building;
@@ -137,14 +135,12 @@ namespace UnityEngine
                     if (b is MonoBehaviour && !b.m_started && Object.Alive(b) && b.isActiveAndEnabled) { b.m_started = true; Call(b, "Start"); }
                 Phase("FixedUpdate");
                 Phase("Update");
-                RunCoroutines(false);
+                RunCoroutines();
                 RunInvokes();
                 foreach (Behaviour b in behaviours.ToArray())
                     if (b is ITicked t && Object.Alive(b) && b.isActiveAndEnabled) t.Tick();
                 Phase("LateUpdate");
-                RunCoroutines(true);
-                foreach (KeyValuePair<Object, double> d in destroys.ToArray())
-                    if (d.Value <= Time.s_time + 1e-6) { destroys.Remove(d); DestroyNow(d.Key); }
+                foreach (Object d in destroys.ToArray()) { destroys.Remove(d); DestroyNow(d); }
                 ApplySceneOps();
             }
             finally
@@ -179,7 +175,7 @@ namespace UnityEngine
             object r;
             try { r = m.Invoke(target, null); }
             catch (Exception e) { LogException(e); return; }
-            if (r is IEnumerator e2 && target is MonoBehaviour mb) StartCoroutine(mb, e2, null);
+            if (r is IEnumerator e2 && target is MonoBehaviour mb) StartCoroutine(mb, e2);
         }
 
         internal static void CallByName(MonoBehaviour mb, string name, object arg)
@@ -191,7 +187,7 @@ namespace UnityEngine
             object r;
             try { r = m.Invoke(mb, args); }
             catch (Exception e) { LogException(e); return; }
-            if (r is IEnumerator e2) StartCoroutine(mb, e2, null);
+            if (r is IEnumerator e2) StartCoroutine(mb, e2);
         }
 
         internal static void CallAsset(Object o) { Call(o, "Awake"); Call(o, "OnEnable"); }
@@ -251,9 +247,7 @@ namespace UnityEngine
             if (type.IsAbstract || !typeof(Component).IsAssignableFrom(type)) { Debug.LogError("Cannot add component of type " + type.Name); return null; }
             if (require)
                 foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
-                    foreach (Type t in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
-                        if (t != null && go.GetComponent(t) == null) AddComponent(go, t, true);
-            if (type.IsDefined(typeof(DisallowMultipleComponent), true) && go.GetComponent(type) != null) return null;
+                    if (go.GetComponent(rc.m_Type0) == null) AddComponent(go, rc.m_Type0, true);
             Component c = CreateComponent(go, type);
             if (c is Behaviour b) Wake(b);
             return c;
@@ -302,11 +296,10 @@ namespace UnityEngine
         }
 
         // ---------- destroy ----------
-        internal static void Destroy(Object o, float t)
+        internal static void Destroy(Object o)
         {
-            if (!Object.Alive(o)) return;
-            if (!inFrame && t <= 0f) DestroyNow(o);
-            else destroys.Add(new KeyValuePair<Object, double>(o, Time.s_time + t));
+            if (!inFrame) DestroyNow(o);
+            else if (Object.Alive(o)) destroys.Add(o);
         }
 
         internal static void DestroyNow(Object o)
@@ -379,20 +372,11 @@ namespace UnityEngine
         }
 
         // ---------- instantiate ----------
-        internal static Object Instantiate(Object original, Transform parent, bool worldStays, Vector3? pos, Quaternion? rot)
+        internal static Object Instantiate(Object original)
         {
-            if (ReferenceEquals(original, null)) throw new ArgumentException("The Object you want to instantiate is null.");
             GameObject src = original as GameObject ?? (original as Component)?.m_go;
+            if (src == null) throw new ArgumentException("The Object you want to instantiate is null or not a game object.");
             Dictionary<object, object> map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
-            if (original is ScriptableObject)
-            {
-                Object so = (Object)Activator.CreateInstance(original.GetType(), true);
-                CopyFields(original, so, typeof(ScriptableObject), map, 0);
-                so.m_name = original.m_name + "(Clone)";
-                CallAsset(so);
-                return so;
-            }
-            if (src == null) return original.CloneAsset();
             GameObject copy;
             defer++;
             try
@@ -401,14 +385,8 @@ namespace UnityEngine
                 foreach (KeyValuePair<object, object> kv in new List<KeyValuePair<object, object>>(map))
                     if (kv.Key is Component sc) CopyFields(sc, kv.Value, typeof(Component), map, 0);
                 copy.m_name = src.m_name + "(Clone)";
-                Transform ct = copy.m_transform, st = src.m_transform;
-                if (parent != null)
-                {
-                    ct.SetParent(parent, false);
-                    if (worldStays) { ct.position = st.position; ct.rotation = st.rotation; }
-                }
-                else { ct.m_pos = st.position; ct.m_rot = st.rotation; }
-                if (pos.HasValue) { ct.position = pos.Value; ct.rotation = rot.Value; }
+                copy.m_transform.m_pos = src.m_transform.position;
+                copy.m_transform.m_rot = src.m_transform.rotation;
             }
             finally { defer--; }
             FlushPending();
@@ -418,7 +396,7 @@ namespace UnityEngine
         static GameObject CloneTree(GameObject s, Dictionary<object, object> map)
         {
             GameObject g = new GameObject(s.m_name, s.m_transform is RectTransform ? new[] { typeof(RectTransform) } : Type.EmptyTypes);
-            g.m_active = s.m_active; g.layer = s.layer; g.tag = s.tag;
+            g.m_active = s.m_active; g.layer = s.layer;
             map[s] = g;
             map[s.m_transform] = g.m_transform;
             for (int i = 1; i < s.m_comps.Count; i++)
@@ -492,7 +470,7 @@ namespace UnityEngine
         // ---------- coroutines and invokes ----------
         static int NextFrame() { return Time.frameCount + (inFrame ? 1 : 2); }
 
-        internal static Coroutine StartCoroutine(MonoBehaviour mb, IEnumerator routine, string method)
+        internal static Coroutine StartCoroutine(MonoBehaviour mb, IEnumerator routine)
         {
             if (routine == null) { Debug.LogError("Coroutine routine is null"); return null; }
             if (!Object.Alive(mb) || !mb.m_go.activeInHierarchy)
@@ -500,7 +478,7 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + mb.name + "' is inactive!");
                 return null;
             }
-            Coroutine co = new Coroutine { m_owner = mb, m_routine = routine, m_method = method };
+            Coroutine co = new Coroutine { m_owner = mb, m_routine = routine };
             coroutines.Add(co);
             Step(co);
             return co;
@@ -524,12 +502,10 @@ namespace UnityEngine
                 if (!more) { Finish(co); return; }
                 object y = co.m_routine.Current;
                 co.m_waitFor = null;
-                co.m_endOfFrame = false;
                 co.m_resumeAt = -1;
                 co.m_readyFrame = NextFrame();
                 if (y is WaitForSeconds w) co.m_resumeAt = Time.s_time + w.m_Seconds;
-                else if (y is WaitForEndOfFrame) { co.m_endOfFrame = true; co.m_readyFrame = NextFrame() - 1; }
-                else if (y is CustomYieldInstruction || y is AsyncOperation) co.m_waitFor = y;
+                else if (y is AsyncOperation) co.m_waitFor = y;
                 else if (y is IEnumerator e)
                 {
                     Coroutine child = new Coroutine { m_owner = co.m_owner, m_routine = e };
@@ -558,16 +534,14 @@ namespace UnityEngine
         {
             if (Time.frameCount < co.m_readyFrame || co.m_waitFor is Coroutine) return false;
             if (co.m_resumeAt >= 0 && Time.s_time + 1e-6 < co.m_resumeAt) return false;
-            if (co.m_waitFor is AsyncOperation op) return op.isDone;
-            if (co.m_waitFor is CustomYieldInstruction cy) return !cy.keepWaiting;
-            return true;
+            return !(co.m_waitFor is AsyncOperation op) || op.isDone;
         }
 
-        static void RunCoroutines(bool endOfFrame)
+        static void RunCoroutines()
         {
             foreach (Coroutine co in coroutines.ToArray())
             {
-                if (co.m_done || co.m_endOfFrame != endOfFrame) continue;
+                if (co.m_done) continue;
                 if (!Object.Alive(co.m_owner)) { co.m_done = true; coroutines.Remove(co); continue; }
                 if (Ready(co)) Step(co);
             }
@@ -616,8 +590,6 @@ namespace UnityEngine
             return op;
         }
 
-        internal static void ApplySceneOpsIfIdle() { if (!inFrame) ApplySceneOps(); }
-
         static void ApplySceneOps()
         {
             if (applying) return;
@@ -627,10 +599,9 @@ namespace UnityEngine
                 while (sceneOps.Count > 0)
                 {
                     SceneOp s = sceneOps[0];
-                    if (s.unload == null && !s.op.allowSceneActivation) break;
                     sceneOps.RemoveAt(0);
                     if (s.unload != null) UnloadNow(s.unload); else LoadNow(s.name, s.mode);
-                    s.op.Complete();
+                    s.op.isDone = true;
                 }
             }
             finally { applying = false; }
@@ -655,7 +626,6 @@ namespace UnityEngine
             finally { building = prev; defer--; }
             FlushPending();
             Host.Print("Scene loaded: " + name);
-            SceneManager.RaiseLoaded(new Scene(scene), mode);
         }
 
         static void UnloadNow(SceneData sd)
@@ -667,7 +637,6 @@ namespace UnityEngine
             scenes.Remove(sd);
             if (active == sd) active = scenes.Count > 0 ? scenes[0] : null;
             Host.Print("Scene unloaded: " + sd.name);
-            SceneManager.RaiseUnloaded(new Scene(sd));
         }
 
         internal static void ResetAll()

@@ -6,11 +6,10 @@ namespace UnityEngine
 {
     public enum KeyCode
     {
-        None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
+        None = 0, Return = 13, Escape = 27, Space = 32,
         A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
         UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276,
-        F1 = 282, F2, F3, F4, F5, F6, F7, F8, F9, F10, F11, F12, RightShift = 303, LeftShift = 304,
+        F1 = 282,
     }
 
     public static class Input
@@ -34,7 +33,7 @@ namespace UnityEngine
         public static bool GetKeyUp(KeyCode key) { return s_up.Contains(key); }
     }
 
-    public enum FullScreenMode { ExclusiveFullScreen = 0, FullScreenWindow = 1, MaximizedWindow = 2, Windowed = 3 }
+    public enum FullScreenMode { ExclusiveFullScreen = 0, FullScreenWindow = 1, Windowed = 3 }
 
     public static class Screen
     {
@@ -42,7 +41,6 @@ namespace UnityEngine
         public static int width { get; private set; } = 1920;
         public static int height { get; private set; } = 1080;
         public static FullScreenMode fullScreenMode { get { return s_mode; } }
-        public static bool fullScreen { get { return s_mode != FullScreenMode.Windowed; } }
         public static void SetResolution(int width, int height, bool fullscreen) { SetResolution(width, height, fullscreen ? FullScreenMode.FullScreenWindow : FullScreenMode.Windowed, 0); }
         public static void SetResolution(int width, int height, bool fullscreen, int preferredRefreshRate) { SetResolution(width, height, fullscreen); }
         public static void SetResolution(int width, int height, FullScreenMode fullscreenMode, int preferredRefreshRate)
@@ -55,7 +53,7 @@ namespace UnityEngine
         internal static void ResetState() { width = 1920; height = 1080; s_mode = FullScreenMode.Windowed; }
     }
 
-    public enum AnisotropicFiltering { Disable = 0, Enable = 1, ForceEnable = 2 }
+    public enum AnisotropicFiltering { Enable = 1 }
 
     public static class QualitySettings
     {
@@ -69,45 +67,25 @@ namespace UnityEngine
         internal static void ResetState() { s_vsync = 1; s_limit = 0; s_aa = 0; s_aniso = AnisotropicFiltering.Enable; }
     }
 
+    // Unity's built-in layers and the project's; an unknown name is -1, as in Unity.
     public struct LayerMask
     {
         static readonly Dictionary<string, int> s_layers = new Dictionary<string, int>
         {
-            { "Default", 0 }, { "TransparentFX", 1 }, { "Ignore Raycast", 2 }, { "Water", 4 }, { "UI", 5 }, { "HUDTop", 8 }, { "HUDProp", 9 }, { "Prince", 10 },
+            { "Default", 0 }, { "TransparentFX", 1 }, { "Ignore Raycast", 2 }, { "Water", 4 }, { "UI", 5 }, { "HUDTop", 8 }, { "HUDProp", 9 },
         };
-        int m_Mask;
-        public int value { get { return m_Mask; } set { m_Mask = value; } }
-        public static implicit operator int(LayerMask m) { return m.m_Mask; }
-        public static implicit operator LayerMask(int i) { return new LayerMask { m_Mask = i }; }
-        public static int NameToLayer(string layerName)
-        {
-            if (string.IsNullOrEmpty(layerName)) return -1;
-            if (!s_layers.TryGetValue(layerName, out int l)) { l = 11 + s_layers.Count - 8; s_layers[layerName] = l; }
-            return l;
-        }
+        public static int NameToLayer(string layerName) { return layerName != null && s_layers.TryGetValue(layerName, out int l) ? l : -1; }
     }
 
     // ---------- assets ----------
     public class Material : Object
     {
-        [NonSerialized] readonly Dictionary<string, object> m_props = new Dictionary<string, object>();
         internal Material() { }
         public Material(Shader shader) { this.shader = shader; name = shader != null ? shader.name : ""; }
+        public Material(Material source) { name = source.name; shader = source.shader; renderQueue = source.renderQueue; color = source.color; }
         public Shader shader { get; set; }
-        public Material(Material source)
-        {
-            name = source.name; shader = source.shader; renderQueue = source.renderQueue;
-            m_props = new Dictionary<string, object>(source.m_props);
-        }
-        internal override Object CloneAsset() { return new Material(this) { name = name + "(Clone)" }; }
         public int renderQueue { get; set; } = 2000;
-        public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
-        public bool HasProperty(string n) { return m_props.ContainsKey(n); }
-        T Get<T>(string n, T d) { return m_props.TryGetValue(n, out object v) && v is T t ? t : d; }
-        public void SetFloat(string n, float v) { m_props[n] = v; }
-        public float GetFloat(string n) { return Get(n, 0f); }
-        public void SetColor(string n, Color v) { m_props[n] = v; }
-        public Color GetColor(string n) { return Get(n, Color.white); }
+        public Color color { get; set; } = Color.white;
     }
 
     public sealed class Shader : Object
@@ -116,20 +94,14 @@ namespace UnityEngine
         public static Shader Find(string name) { return new Shader { name = name }; }
     }
 
-    public sealed class MaterialPropertyBlock
-    {
-        readonly Dictionary<string, object> m_props = new Dictionary<string, object>();
-        public void Clear() { m_props.Clear(); }
-        public void SetFloat(string n, float v) { m_props[n] = v; }
-        public void SetColor(string n, Color v) { m_props[n] = v; }
-    }
+    public sealed class MaterialPropertyBlock { }
 
     public class Texture : Object
     {
         internal int m_w = 2, m_h = 2;
         protected Texture() { }
-        public virtual int width { get { return m_w; } set { m_w = value; } }
-        public virtual int height { get { return m_h; } set { m_h = value; } }
+        public int width { get { return m_w; } }
+        public int height { get { return m_h; } }
     }
 
     public sealed class Texture2D : Texture
@@ -140,8 +112,7 @@ namespace UnityEngine
 
     public class RenderTexture : Texture
     {
-        public RenderTexture(int width, int height, int depth) { m_w = width; m_h = height; this.depth = depth; }
-        public int depth { get; set; }
+        public RenderTexture(int width, int height, int depth) { m_w = width; m_h = height; }
     }
 
     public sealed class Sprite : Object
@@ -157,52 +128,37 @@ namespace UnityEngine
     // ---------- rendering components ----------
     public class Renderer : Component
     {
-        internal Material[] m_shared = new Material[0];
+        internal Material m_shared;
         [NonSerialized] bool m_instanced;
         public bool enabled { get; set; } = true;
-        public Material sharedMaterial { get { return m_shared.Length > 0 ? m_shared[0] : null; } set { if (m_shared.Length == 0) m_shared = new Material[1]; m_shared[0] = value; } }
-        public Material material { get { return materials[0]; } set { sharedMaterial = value; m_instanced = true; } }
-        public Material[] materials
+        // The first read gives the renderer its own copy of the shared material, as in Unity.
+        public Material material
         {
             get
             {
-                if (!m_instanced)
-                {
-                    if (m_shared.Length == 0) m_shared = new Material[1];
-                    for (int i = 0; i < m_shared.Length; i++)
-                        m_shared[i] = m_shared[i] == null ? new Material { name = "Default-Material (Instance)" } : new Material(m_shared[i]) { name = m_shared[i].name + " (Instance)" };
-                    m_instanced = true;
-                }
-                return (Material[])m_shared.Clone();
+                if (!m_instanced) m_shared = m_shared == null ? new Material { name = "Default-Material (Instance)" } : new Material(m_shared) { name = m_shared.name + " (Instance)" };
+                m_instanced = true;
+                return m_shared;
             }
-            set { m_shared = (Material[])value.Clone(); m_instanced = true; }
+            set { m_shared = value; m_instanced = true; }
         }
         public void SetPropertyBlock(MaterialPropertyBlock properties) { }
     }
 
     public class MeshRenderer : Renderer { }
     public class SkinnedMeshRenderer : Renderer { public Mesh sharedMesh { get; set; } }
-    public sealed class SpriteRenderer : Renderer
-    {
-        public Sprite sprite { get; set; }
-        public Color color { get; set; } = Color.white;
-    }
-    public sealed class MeshFilter : Component
-    {
-        public Mesh sharedMesh { get; set; }
-        public Mesh mesh { get { return sharedMesh; } set { sharedMesh = value; } }
-    }
+    public sealed class SpriteRenderer : Renderer { public Color color { get; set; } = Color.white; }
 
     public class Collider : Component
     {
         public bool enabled { get; set; } = true;
         public bool isTrigger { get; set; }
     }
-    public class BoxCollider : Collider { public Vector3 center { get; set; } public Vector3 size { get; set; } = Vector3.one; }
-    public class SphereCollider : Collider { public Vector3 center { get; set; } public float radius { get; set; } = 0.5f; }
-    public class MeshCollider : Collider { public Mesh sharedMesh { get; set; } public bool convex { get; set; } }
+    public class BoxCollider : Collider { }
+    public class SphereCollider : Collider { }
+    public class MeshCollider : Collider { public Mesh sharedMesh { get; set; } }
 
-    public enum CameraClearFlags { Skybox = 1, Color = 2, SolidColor = 2, Depth = 3, Nothing = 4 }
+    public enum CameraClearFlags { Skybox = 1, Depth = 3 }
 
     public sealed class Camera : Behaviour
     {
@@ -216,7 +172,6 @@ namespace UnityEngine
         public int pixelWidth { get { return targetTexture != null ? targetTexture.width : Screen.width; } }
         public int pixelHeight { get { return targetTexture != null ? targetTexture.height : Screen.height; } }
         public float aspect { get { return (float)pixelWidth / pixelHeight; } }
-        public static Camera main { get { foreach (Camera c in FindObjectsOfType<Camera>()) if (c.enabled && c.CompareTag("MainCamera")) return c; return null; } }
 
         float TanHalf { get { return Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad); } }
         Vector3 WorldToViewportPoint(Vector3 p)
@@ -240,10 +195,8 @@ namespace UnityEngine
     // ---------- Animator (host sets clipLength; currentState is the last state played) ----------
     public struct AnimatorStateInfo
     {
-        internal string m_name;
-        internal float m_time, m_length, m_speed;
+        internal float m_time;
         public float normalizedTime { get { return m_time; } }
-        public bool IsName(string name) { return name == m_name || name == "Base Layer." + m_name; }
     }
 
     public class Animator : Behaviour, ITicked
@@ -251,7 +204,6 @@ namespace UnityEngine
         public float clipLength = 1f;
         public string currentState;
         [NonSerialized] float m_time;
-        [NonSerialized] readonly Dictionary<string, object> m_params = new Dictionary<string, object>();
         public float speed { get; set; } = 1f;
 
         public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity)
@@ -259,18 +211,9 @@ namespace UnityEngine
             currentState = stateName;
             m_time = float.IsNegativeInfinity(normalizedTime) ? 0f : normalizedTime;
         }
-        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo { m_name = currentState, m_time = m_time, m_length = clipLength, m_speed = speed }; }
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo { m_time = m_time }; }
         void ITicked.Tick() { m_time += Time.deltaTime * speed / clipLength; }
         void OnEnable() { m_time = 0f; }
-
-        public void SetTrigger(string name) { m_params[name] = true; }
-        public void ResetTrigger(string name) { m_params.Remove(name); }
-        public void SetBool(string name, bool value) { m_params[name] = value; }
-        public bool GetBool(string name) { return m_params.TryGetValue(name, out object v) && v is bool b && b; }
-        public void SetInteger(string name, int value) { m_params[name] = value; }
-        public int GetInteger(string name) { return m_params.TryGetValue(name, out object v) && v is int i ? i : 0; }
-        public void SetFloat(string name, float value) { m_params[name] = value; }
-        public float GetFloat(string name) { return m_params.TryGetValue(name, out object v) && v is float f ? f : 0f; }
     }
 
     // ---------- ParticleSystem (holds maxParticles particles) ----------
@@ -288,7 +231,6 @@ namespace UnityEngine
         }
 
         internal int m_max;
-        internal bool m_playing = true;
         internal Particle[] m_particles = new Particle[0];
         internal int m_count;
 
@@ -303,17 +245,12 @@ namespace UnityEngine
         }
 
         public MainModule main { get { return new MainModule { m_ps = this }; } }
-        public int particleCount { get { return m_count; } }
-        public bool isPlaying { get { return m_playing; } }
-        public void Play(bool withChildren = true) { m_playing = true; }
-        public void Stop(bool withChildren = true) { m_playing = false; }
         public int GetParticles(Particle[] particles)
         {
             int n = Math.Min(m_count, particles.Length);
             Array.Copy(m_particles, particles, n);
             return n;
         }
-        public void SetParticles(Particle[] particles) { SetParticles(particles, particles.Length); }
         public void SetParticles(Particle[] particles, int size)
         {
             m_count = Math.Min(Math.Min(size, particles.Length), m_max);
@@ -324,5 +261,5 @@ namespace UnityEngine
 
 namespace UnityEngine.Rendering
 {
-    public enum ShadowCastingMode { Off, On, TwoSided, ShadowsOnly }
+    public enum ShadowCastingMode { Off, On } // only the namespace is imported
 }

@@ -19,7 +19,6 @@ namespace UnityEngine
             set { if (this is Component c && c.m_go != null) c.m_go.m_name = value; else m_name = value; }
         }
 
-        public int GetInstanceID() { return m_id; }
         internal static bool Alive(Object o) { return !ReferenceEquals(o, null) && !o.m_destroyed; }
 
         public static implicit operator bool(Object o) { return Alive(o); }
@@ -36,33 +35,14 @@ namespace UnityEngine
         public override int GetHashCode() { return m_id; }
         public override string ToString() { return Alive(this) ? name + " (" + GetType().FullName + ")" : "null"; }
 
-        internal virtual Object CloneAsset()
-        {
-            Object o = (Object)MemberwiseClone();
-            o.m_id = ++s_nextId;
-            o.m_name = m_name + "(Clone)";
-            return o;
-        }
+        public static T Instantiate<T>(T original) where T : Object { return (T)Engine.Instantiate(original); }
 
-        public static T Instantiate<T>(T original) where T : Object { return (T)Engine.Instantiate(original, null, false, null, null); }
-        public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Engine.Instantiate(original, parent, false, null, null); }
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object { return (T)Engine.Instantiate(original, parent, worldPositionStays, null, null); }
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Engine.Instantiate(original, null, true, position, rotation); }
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object { return (T)Engine.Instantiate(original, parent, true, position, rotation); }
-        public static Object Instantiate(Object original) { return Engine.Instantiate(original, null, false, null, null); }
-        public static Object Instantiate(Object original, Transform parent) { return Engine.Instantiate(original, parent, false, null, null); }
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Engine.Instantiate(original, null, true, position, rotation); }
-
-        public static void Destroy(Object obj) { Destroy(obj, 0f); }
-        public static void Destroy(Object obj, float t) { Engine.Destroy(obj, t); }
+        public static void Destroy(Object obj) { Engine.Destroy(obj); }
         public static void DestroyImmediate(Object obj) { Engine.DestroyNow(obj); }
-        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) { Engine.DestroyNow(obj); }
         public static void DontDestroyOnLoad(Object target) { Engine.DontDestroyOnLoad(target); }
 
-        public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
+        public static T FindObjectOfType<T>() where T : Object { List<T> l = Engine.FindAll<T>(typeof(T)); return l.Count > 0 ? l[0] : null; }
         public static T[] FindObjectsOfType<T>() where T : Object { return Engine.FindAll<T>(typeof(T)).ToArray(); }
-        public static Object FindObjectOfType(Type type) { List<Object> l = Engine.FindAll<Object>(type); return l.Count > 0 ? l[0] : null; }
-        public static Object[] FindObjectsOfType(Type type) { return Engine.FindAll<Object>(type).ToArray(); }
     }
 
     public class ScriptableObject : Object
@@ -77,34 +57,23 @@ namespace UnityEngine
     }
 
     [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
-    public class HeaderAttribute : Attribute { public readonly string header; public HeaderAttribute(string header) { this.header = header; } }
-    public class TooltipAttribute : Attribute { public readonly string tooltip; public TooltipAttribute(string tooltip) { this.tooltip = tooltip; } }
-    public class SpaceAttribute : Attribute { public readonly float height; public SpaceAttribute() { height = 8f; } public SpaceAttribute(float height) { this.height = height; } }
-    public sealed class RangeAttribute : Attribute { public readonly float min, max; public RangeAttribute(float min, float max) { this.min = min; this.max = max; } }
-    public sealed class TextAreaAttribute : Attribute { public TextAreaAttribute() { } public TextAreaAttribute(int minLines, int maxLines) { } }
+    public class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
+    public class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
+    public sealed class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public sealed class RequireComponent : Attribute
     {
-        public Type m_Type0, m_Type1, m_Type2;
+        public Type m_Type0;
         public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
-        public RequireComponent(Type requiredComponent, Type requiredComponent2) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; }
-        public RequireComponent(Type requiredComponent, Type requiredComponent2, Type requiredComponent3) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; m_Type2 = requiredComponent3; }
     }
-    [AttributeUsage(AttributeTargets.Class)] public sealed class DisallowMultipleComponent : Attribute { }
 
     public enum LogType { Error = 0, Assert = 1, Warning = 2, Log = 3, Exception = 4 }
 
     public static class Debug
     {
         public static void Log(object message) { Emit(message, LogType.Log, ""); }
-        public static void Log(object message, Object context) { Log(message); }
         public static void LogWarning(object message) { Emit(message, LogType.Warning, "Warning: "); }
-        public static void LogWarning(object message, Object context) { LogWarning(message); }
         public static void LogError(object message) { Emit(message, LogType.Error, "Error: "); }
-        public static void LogError(object message, Object context) { LogError(message); }
-        public static void LogException(Exception exception) { Engine.LogException(exception); }
-        public static void LogException(Exception exception, Object context) { Engine.LogException(exception); }
 
         static void Emit(object message, LogType type, string prefix)
         {
@@ -120,9 +89,7 @@ namespace UnityEngine
         public static event LogCallback logMessageReceived;
         public static bool runInBackground { get; set; }
         public static int targetFrameRate { get; set; } = -1;
-        public static bool isFocused { get; set; } = true;
         public static string persistentDataPath { get; set; } = Path.Combine(AppContext.BaseDirectory, "PersistentData");
-        public static void Quit() { }
 
         internal static void Raise(string condition, string stackTrace, LogType type)
         {
@@ -136,40 +103,35 @@ namespace UnityEngine
             finally { Engine.inLogCallback = false; }
         }
 
-        internal static void ResetState() { runInBackground = false; targetFrameRate = -1; isFocused = true; }
+        internal static void ResetState() { runInBackground = false; targetFrameRate = -1; }
     }
 
     public static class Time
     {
-        internal static double s_time, s_unscaled, s_real;
-        internal static float s_dt, s_udt;
+        internal static double s_time, s_real;
+        internal static float s_dt;
         static float s_scale = 1f;
         public static float deltaTime { get { return s_dt; } }
-        public static float unscaledDeltaTime { get { return s_udt; } }
         public static float time { get { return (float)s_time; } }
-        public static float unscaledTime { get { return (float)s_unscaled; } }
         public static float realtimeSinceStartup { get { return (float)s_real; } }
         public static int frameCount { get; internal set; }
         public static float timeScale { get { return s_scale; } set { s_scale = value < 0f ? 0f : value; } }
 
         internal static void Advance(float dt)
         {
-            s_udt = dt;
             s_dt = dt * s_scale;
             s_time += s_dt;
-            s_unscaled += dt;
             s_real += dt;
             frameCount++;
         }
 
-        internal static void ResetState() { s_time = s_unscaled = s_real = 0; s_dt = s_udt = 0f; s_scale = 1f; frameCount = 0; }
+        internal static void ResetState() { s_time = s_real = 0; s_dt = 0f; s_scale = 1f; frameCount = 0; }
     }
 
     public static class Random
     {
         static System.Random s_rng = new System.Random(0);
         public static void InitState(int seed) { s_rng = new System.Random(seed); }
-        public static float value { get { return (float)s_rng.NextDouble(); } }
         public static int Range(int minInclusive, int maxExclusive) { return maxExclusive <= minInclusive ? minInclusive : minInclusive + s_rng.Next(maxExclusive - minInclusive); }
         public static float Range(float minInclusive, float maxInclusive) { return minInclusive + (float)s_rng.NextDouble() * (maxInclusive - minInclusive); }
     }
@@ -178,14 +140,14 @@ namespace UnityEngine
     {
         static readonly Dictionary<string, Object> s_cache = new Dictionary<string, Object>();
 
-        public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
-        public static Object Load(string path, Type type)
+        public static T Load<T>(string path) where T : Object
         {
+            Type type = typeof(T);
             string key = type.FullName + ":" + path;
-            if (s_cache.TryGetValue(key, out Object hit) && hit) return hit;
+            if (s_cache.TryGetValue(key, out Object hit) && hit) return (T)hit;
             Object o = LoadNew(path, type);
             if (o != null) s_cache[key] = o;
-            return o;
+            return (T)o;
         }
         internal static void ResetState() { s_cache.Clear(); }
 

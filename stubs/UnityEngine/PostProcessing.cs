@@ -4,22 +4,14 @@ using System;
 namespace UnityEngine.PostProcessing
 {
     [Serializable]
-    public abstract class PostProcessingModel
+    public class PostProcessingModel
     {
-        [SerializeField] bool m_Enabled;
-        public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
-        public virtual void Reset() { }
+        public bool enabled { get; set; }
     }
-
-    [Serializable] public class AmbientOcclusionModel : PostProcessingModel { }
-    [Serializable] public class VignetteModel : PostProcessingModel { }
-    [Serializable] public class DepthOfFieldModel : PostProcessingModel { }
 
     public class PostProcessingProfile : ScriptableObject
     {
-        public AmbientOcclusionModel ambientOcclusion = new AmbientOcclusionModel();
-        public VignetteModel vignette = new VignetteModel();
-        public DepthOfFieldModel depthOfField = new DepthOfFieldModel();
+        public PostProcessingModel ambientOcclusion = new PostProcessingModel(), vignette = new PostProcessingModel(), depthOfField = new PostProcessingModel();
     }
 
     [RequireComponent(typeof(Camera))]

@@ -1,7 +1,6 @@
 // Stand-in for the Unity engine: UnityEngine.SceneManagement (scenes are built by host-registered builders).
 using System;
 using System.Collections.Generic;
-using UnityEngine.Events;
 
 namespace UnityEngine
 {
@@ -19,15 +18,13 @@ namespace UnityEngine.SceneManagement
 {
     public enum LoadSceneMode { Single = 0, Additive = 1 }
 
-    public struct Scene : IEquatable<Scene>
+    public struct Scene
     {
         readonly SceneData m_data;
         internal Scene(SceneData data) { m_data = data; }
         public int handle { get { return m_data != null ? m_data.handle : 0; } }
         public string name { get { return m_data?.name; } }
         public bool isLoaded { get { return m_data != null && m_data.loaded; } }
-        public bool IsValid() { return isLoaded; }
-        public int rootCount { get { return GetRootGameObjects().Length; } }
         public GameObject[] GetRootGameObjects()
         {
             List<GameObject> l = new List<GameObject>();
@@ -36,18 +33,12 @@ namespace UnityEngine.SceneManagement
             return l.ToArray();
         }
         internal SceneData Data { get { return m_data; } }
-        public static bool operator ==(Scene a, Scene b) { return a.handle == b.handle; }
-        public static bool operator !=(Scene a, Scene b) { return a.handle != b.handle; }
-        public bool Equals(Scene o) { return handle == o.handle; }
-        public override bool Equals(object o) { return o is Scene s && Equals(s); }
+        public override bool Equals(object o) { return o is Scene s && s.handle == handle; }
         public override int GetHashCode() { return handle; }
     }
 
     public static class SceneManager
     {
-        public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
-        public static event UnityAction<Scene> sceneUnloaded;
-
         public static int sceneCount { get { return Engine.scenes.Count; } }
         public static Scene GetSceneAt(int index) { return new Scene(Engine.scenes[index]); }
         public static Scene GetActiveScene() { return new Scene(Engine.active); }
@@ -63,13 +54,8 @@ namespace UnityEngine.SceneManagement
             return true;
         }
         public static void LoadScene(string sceneName) { Engine.RequestLoad(sceneName, LoadSceneMode.Single); }
-        public static void LoadScene(string sceneName, LoadSceneMode mode) { Engine.RequestLoad(sceneName, mode); }
-        public static AsyncOperation LoadSceneAsync(string sceneName) { return Engine.RequestLoad(sceneName, LoadSceneMode.Single); }
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode) { return Engine.RequestLoad(sceneName, mode); }
         public static AsyncOperation UnloadSceneAsync(string sceneName) { return Engine.RequestUnload(GetSceneByName(sceneName).Data); }
-        public static AsyncOperation UnloadSceneAsync(Scene scene) { return Engine.RequestUnload(scene.Data); }
 
-        internal static void RaiseLoaded(Scene s, LoadSceneMode m) { try { sceneLoaded?.Invoke(s, m); } catch (Exception e) { Engine.LogException(e); } }
-        internal static void RaiseUnloaded(Scene s) { try { sceneUnloaded?.Invoke(s); } catch (Exception e) { Engine.LogException(e); } }
     }
 }

@@ -6,28 +6,23 @@ using UnityEngine.UI;
 
 namespace TMPro
 {
-    public abstract class TMP_Text : MaskableGraphic
+    public abstract class TMP_Text : Graphic
     {
         string m_text = "";
         public virtual string text { get { return m_text; } set { m_text = value ?? ""; } }
-        public float fontSize { get; set; } = 36f;
 
-        public void SetText(string sourceText) { text = sourceText; }
-        public void SetText(string sourceText, float arg0) { SetText(sourceText, arg0, 0f); }
-
-        // "{i}" or "{i:p}" (p decimal places) as TMP formats numbers.
-        public void SetText(string sourceText, float arg0, float arg1)
+        // "{0}" or "{0:p}" (p decimal places) as TMP formats numbers.
+        public void SetText(string sourceText, float arg0)
         {
-            float[] args = { arg0, arg1 };
             StringBuilder sb = new StringBuilder();
             for (int i = 0; i < sourceText.Length; i++)
             {
                 int close = sourceText[i] == '{' ? sourceText.IndexOf('}', i) : -1;
                 string[] spec = close > i ? sourceText.Substring(i + 1, close - i - 1).Split(':') : null;
-                if (spec != null && int.TryParse(spec[0], out int idx) && idx >= 0 && idx < 2)
+                if (spec != null && spec[0] == "0")
                 {
                     int prec = spec.Length > 1 && int.TryParse(spec[1], out int p) ? p : 0;
-                    sb.Append(args[idx].ToString("F" + prec, CultureInfo.InvariantCulture));
+                    sb.Append(arg0.ToString("F" + prec, CultureInfo.InvariantCulture));
                     i = close;
                 }
                 else sb.Append(sourceText[i]);
