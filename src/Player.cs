@@ -9,6 +9,7 @@ public class Player : MonoBehaviour
     /// <summary>The camera modes the callers read, as DefineEnum.GAMECAM_MODE numbers them.</summary>
     public enum eCameraMode
     {
+        GAMECAM_MODE_NORMAL = DefineEnum.GAMECAM_MODE.GAMECAM_MODE_NORMAL,
         GAMECAM_MODE_JUMP = DefineEnum.GAMECAM_MODE.GAMECAM_MODE_JUMP,
         GAMECAM_MODE_UP = DefineEnum.GAMECAM_MODE.GAMECAM_MODE_UP,
     }
