@@ -1,4 +1,4 @@
-// The mod (issue 4): the launcher's save read at boot, the turbo repeat of the decide key, the debug log.
+// The mod: the launcher's save read at boot, the turbo repeat of the decide key, the debug log.
 using System;
 using System.Collections.Generic;
 using System.IO;

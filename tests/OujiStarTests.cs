@@ -1,4 +1,4 @@
-// The Prince's star on "UI_MainMenu": presents worn and taken off, saves and loads, volumes (spec D J6-J9).
+// The Prince's star on "UI_MainMenu": presents worn and taken off, saves and loads, volumes.
 using System;
 using System.IO;
 using System.Linq;

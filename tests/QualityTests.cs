@@ -1,4 +1,4 @@
-// The settings screen (issue 3): the "Quality" scene as the example builds it, its saved file and the restore watcher.
+// The settings screen: the "Quality" scene as the example builds it, its saved file and the restore watcher.
 using System;
 using System.IO;
 using System.Linq;

@@ -1,4 +1,4 @@
-// Builder of the "Boot" scene: the persistent objects, in DESIGN.md's order, each kept across scene loads.
+// Builder of the "Boot" scene: the persistent objects, each kept across scene loads.
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,6 +1,6 @@
 // Builder of the "Ending" scene: what the scene would hold.
-using System.Reflection;
 using UnityEngine;
+using static Scenes;
 
 public static class EndingScene
 {
@@ -36,16 +36,9 @@ public static class EndingScene
             ("speedKinokoCamera", 0.1f), ("waitSymcGameCamera", 0f));
     }
 
-    static GameObject Child(Transform parent, string name)
-    {
-        GameObject go = new GameObject(name);
-        go.transform.SetParent(parent, false);
-        return go;
-    }
-
     static void Timings(EndingController ending, params (string field, float value)[] values)
     {
         foreach (var (field, value) in values)
-            typeof(EndingController).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(ending, value);
+            Set(ending, field, value);
     }
 }

@@ -1,14 +1,12 @@
 // The pause menu's part of the "Game" scene: PauseMenu and what it is wired to, its key icons, and the versus pause objects.
 using System;
-using System.Reflection;
 using UnityEngine;
+using static Scenes;
 using UnityEngine.UI;
 using KeyMap = MyGame.InputStatus.KeyMap;
 
 public static class GamePauseParts
 {
-    const BindingFlags Fields = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
-
     public static void Build()
     {
         PauseMenu pm = Host.AddFilled<PauseMenu>(new GameObject("PauseMenu"), 3);
@@ -26,7 +24,7 @@ public static class GamePauseParts
         foreach (GameObject go in Objects(pm, "objTextMonoNum objMonoName"))
             go.AddComponent<Text>();
         Objects(pm, "objLineDot")[0].AddComponent<Image>();
-        typeof(PauseMenu).GetField("lineDotWidth", Fields).SetValue(pm, new[] { 220, 200, 240, 240, 220, 220, 200 });
+        Set(pm, "lineDotWidth", new[] { 220, 200, 240, 240, 220, 220, 200 });
         SetText(pm, "_text_question", "Go back to the Prince's star?");
         SetText(pm, "_text_question2", "Go to the next area?");
         SetText(pm, "_text_dialogYes", "Yes").color = Color.white;
@@ -47,7 +45,7 @@ public static class GamePauseParts
         GameObject icon = Child(parent, "Key_" + key);
         icon.AddComponent<RawImage>();
         UIRimgKeyboard rimg = icon.AddComponent<UIRimgKeyboard>();
-        typeof(UIRimgKeyboard).GetField("keyMap", Fields).SetValue(rimg, key);
+        Set(rimg, "keyMap", key);
         AddText(icon.transform, "Label", label);
         return icon;
     }
@@ -84,7 +82,7 @@ public static class GamePauseParts
         {
             GameObject model = AddText(hc.objVSPause.transform, "Pause" + p + "P", p + "P PAUSE").gameObject;
             model.SetActive(false);
-            typeof(PlayerOnOff).GetField("obj" + p + "P", Fields).SetValue(onOff, new[] { model });
+            Set(onOff, "obj" + p + "P", new[] { model });
         }
         hc.objVSPause.SetActive(false);
         hc.objVSMask = Replace(hc.objVSMask, ui, "objVSMask");
@@ -128,14 +126,6 @@ public static class GamePauseParts
         return list;
     }
 
-    static GameObject Child(Transform parent, string name)
-    {
-        GameObject go = new GameObject(name);
-        if (parent != null)
-            go.transform.SetParent(parent, false);
-        return go;
-    }
-
     static Text AddText(Transform parent, string name, string text)
     {
         Text t = Child(parent, name).AddComponent<Text>();
@@ -156,7 +146,7 @@ public static class GamePauseParts
         var list = new System.Collections.Generic.List<GameObject>();
         foreach (string f in fields.Split(' '))
         {
-            object v = typeof(PauseMenu).GetField(f, Fields).GetValue(pm);
+            object v = Get<object>(pm, f);
             foreach (object o in v is Array a ? a : new[] { v })
                 list.Add(o is Component c ? c.gameObject : (GameObject)o);
         }

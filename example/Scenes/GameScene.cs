@@ -1,7 +1,8 @@
-// Builder of the "Game" scene: what a stage holds (spec B 0.1, 0.5, 0.6, J8; spec A J13): the game manager and its
+// Builder of the "Game" scene: what a stage holds: the game manager and its
 // HUD references, player 1, the HUD, the prop canvases, the stage's props (5 Eraser, 6 Pencil, 7 Candy), a random
 // placement slot (12, candidates Candy_A 13 and Candy_B 14), the prop materials and the simulation.
 using UnityEngine;
+using static Scenes;
 using UnityEngine.UI;
 
 public static class GameScene
@@ -49,7 +50,7 @@ public static class GameScene
         GamePauseParts.Build();
     }
 
-    /// <summary>The HUD's scene references (spec B 0.5), its UI under objUICanvas.</summary>
+    /// <summary>The HUD's scene references, its UI under objUICanvas.</summary>
     static HUDController BuildHUDController()
     {
         HUDController c = Host.AddFilled<HUDController>(new GameObject("HUD"));
@@ -96,7 +97,7 @@ public static class GameScene
         return c;
     }
 
-    /// <summary>The collected thing's window (spec B 0.6): PropCanvas3D under a CanvasGroup.</summary>
+    /// <summary>The collected thing's window: PropCanvas3D under a CanvasGroup.</summary>
     static void BuildPropCanvas()
     {
         GameObject group = new GameObject("PropHUD");
@@ -133,12 +134,5 @@ public static class GameScene
     static Material Material(string name)
     {
         return new Material(Shader.Find("Standard")) { name = name };
-    }
-
-    static GameObject Child(GameObject parent, string name)
-    {
-        GameObject go = new GameObject(name);
-        go.transform.SetParent(parent.transform, false);
-        return go;
     }
 }

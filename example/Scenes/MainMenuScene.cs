@@ -1,13 +1,11 @@
 // Builder of the "UI_MainMenu" scene: what the scene would hold (the Earth screen here, the Prince's star in OujiStarParts).
-using System.Reflection;
 using DefineEnum;
 using UnityEngine;
+using static Scenes;
 using UnityEngine.UI;
 
 public static class MainMenuScene
 {
-    const BindingFlags Fields = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
-
     public static void Build()
     {
         // The Earth screen's UI first: EarchRotator.OnEnable calls into it.
@@ -124,17 +122,5 @@ public static class MainMenuScene
         for (int i = 0; i < n; i++)
             a[i] = Tex(name + i);
         return a;
-    }
-
-    static GameObject Child(GameObject parent, string name)
-    {
-        GameObject go = new GameObject(name);
-        go.transform.SetParent(parent.transform, false);
-        return go;
-    }
-
-    static void Set(object o, string field, object value)
-    {
-        o.GetType().GetField(field, Fields).SetValue(o, value);
     }
 }

@@ -1,14 +1,12 @@
 // The Prince's star part of the "UI_MainMenu" scene: what the scene would hold for it.
-using System.Reflection;
 using TMPro;
 using UnityEngine;
+using static Scenes;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 public static class OujiStarParts
 {
-    const BindingFlags Fields = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
-
     public static void Build()
     {
         new GameObject("EventSystem").AddComponent<EventSystem>();
@@ -114,13 +112,6 @@ public static class OujiStarParts
         Wire(character, "_uiOujiStarSound", sound);
     }
 
-    static GameObject Child(GameObject parent, string name)
-    {
-        GameObject go = new GameObject(name);
-        go.transform.SetParent(parent.transform, false);
-        return go;
-    }
-
     static GameObject Under(GameObject go, GameObject parent)
     {
         go.transform.SetParent(parent.transform, false);
@@ -131,16 +122,6 @@ public static class OujiStarParts
     {
         go.AddComponent<Text>().text = text;
         return go;
-    }
-
-    static T Get<T>(object o, string field)
-    {
-        return (T)o.GetType().GetField(field, Fields).GetValue(o);
-    }
-
-    static void Set(object o, string field, object value)
-    {
-        o.GetType().GetField(field, Fields).SetValue(o, value);
     }
 
     /// <summary>Replaces a game component AddFilled made (a bare stand-in) with the real one.</summary>

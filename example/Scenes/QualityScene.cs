@@ -1,6 +1,6 @@
 // Builder of the "Quality" scene: what the scene would hold.
-using System.Reflection;
 using UnityEngine;
+using static Scenes;
 using UnityEngine.PostProcessing;
 using UnityEngine.UI;
 
@@ -47,17 +47,5 @@ public static class QualityScene
         Set(manager, "mainUguiUtility", menu);
         Set(manager, "rimgBlack", black.GetComponent<RawImage>());
         Set(manager, "objLoading", loading);
-    }
-
-    static GameObject Child(GameObject parent, string name)
-    {
-        GameObject go = new GameObject(name);
-        go.transform.SetParent(parent.transform, false);
-        return go;
-    }
-
-    static void Set(object target, string field, object value)
-    {
-        target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
     }
 }

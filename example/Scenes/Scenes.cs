@@ -1,4 +1,5 @@
 // Every scene the game loads by name, with the builder that makes what the scene would hold.
+using System.Reflection;
 using UnityEngine;
 
 public static class Scenes
@@ -13,5 +14,32 @@ public static class Scenes
         Host.RegisterScene("UI_GameBreak", GameBreakScene.Build);
         Host.RegisterScene("Select", SelectScene.Build);
         Host.RegisterScene("Ending", EndingScene.Build);
+    }
+
+    const BindingFlags Fields = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
+
+    // A new object under parent (null: a root), as a scene file holds it.
+    public static GameObject Child(Transform parent, string name)
+    {
+        GameObject go = new GameObject(name);
+        if (parent != null)
+            go.transform.SetParent(parent, false);
+        return go;
+    }
+
+    public static GameObject Child(GameObject parent, string name)
+    {
+        return Child(parent.transform, name);
+    }
+
+    // A serialized field of a component, as the scene file sets it.
+    public static void Set(object o, string field, object value)
+    {
+        o.GetType().GetField(field, Fields).SetValue(o, value);
+    }
+
+    public static T Get<T>(object o, string field)
+    {
+        return (T)o.GetType().GetField(field, Fields).GetValue(o);
     }
 }
