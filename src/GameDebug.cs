@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// The debug menu, present only in debug scenes: F1 opens and closes it, and the pause menu pauses
-/// the game once when it opens and resumes once when it closes.
+/// The debug menu's state, present only in debug scenes: the pause menu pauses the game once when the menu
+/// opens and resumes once when it closes.
 /// </summary>
 public class GameDebug : MonoBehaviour
 {
@@ -11,16 +11,6 @@ public class GameDebug : MonoBehaviour
     private bool mDisplaying;
     private bool mEnableOnce;
     private bool mDisableOnce;
-
-    void Update()
-    {
-        if (Input.GetKeyDown(KeyCode.F1))
-        {
-            mDisplaying = !mDisplaying;
-            mEnableOnce = mDisplaying;
-            mDisableOnce = !mDisplaying;
-        }
-    }
 
     public void ResetDebugMode()
     {

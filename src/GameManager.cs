@@ -89,9 +89,9 @@ public class GameManager : MonoBehaviour
         mDllRequest = dll;
     }
 
-    /// <summary>Leaves the stage for the requested part: the select is the main menu.</summary>
+    /// <summary>Leaves the stage for the requested part: the select (the only one) is the main menu.</summary>
     public void gNp_DllExit()
     {
-        SceneManager.LoadScene(mDllRequest == DefineEnum.IDX_DLL.IDX_DLL_SELECT ? "UI_MainMenu" : mDllRequest.ToString());
+        SceneManager.LoadScene("UI_MainMenu");
     }
 }

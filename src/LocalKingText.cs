@@ -1,4 +1,4 @@
-using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 /// <summary>
@@ -6,15 +6,13 @@ using UnityEngine;
 /// </summary>
 public class LocalKingText : Entity_eula
 {
-    private static readonly string[] Columns = { "jp", "en", "fr", "de", "it", "es", "tc_tw" };
-
     /// <summary>
     /// language is (int)DefineEnum.LANGUAGE; a missing column gives English, an unknown id the id.
     /// </summary>
     public string GetLocaliseText(string textId, int language)
     {
-        Dictionary<string, string> row = getParam(textId);
-        return row.Count == 0 ? textId : row[Columns[language]] ?? row["en"];
+        Param row = sheets.SelectMany(sheet => sheet.list).LastOrDefault(param => param.TEXT_ID == textId);
+        return row == null ? textId : Text(row, language);
     }
 
     /// <summary>

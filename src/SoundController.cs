@@ -1,8 +1,10 @@
-using System.Globalization;
+using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.Audio;
 
 /// <summary>
-/// The speaker: every sound it is asked for prints one line, e.g. "SE SELECT 10".
+/// The game's sound: one AudioSource per channel (the children BGM and SE, in that order) plays the clip of the
+/// asked bank and number; the mixer takes each group's volume.
 /// </summary>
 public class SoundController : SingletonMonoBehaviour<SoundController>
 {
@@ -18,25 +20,54 @@ public class SoundController : SingletonMonoBehaviour<SoundController>
         SE
     }
 
+    [SerializeField]
+    private AudioMixer _mixer;
+
+    private AudioSource[] _source;
+
+    private readonly Dictionary<string, AudioClip> _clips = new Dictionary<string, AudioClip>();
+
+    private void Awake()
+    {
+        _source = GetComponentsInChildren<AudioSource>();
+    }
+
     public void Play(eChannel channel, SoundData.eClipGroup group, int clip, bool loop = false, float vol = 1f,
         float delay = 0f, float pitch = 1f, float fadeTime = 0f)
     {
-        Host.Print(channel + " " + group + " " + clip);
+        AudioSource source = _source[(int)channel];
+        source.clip = Clip(group + " " + clip);
+        source.loop = loop;
+        source.volume = vol;
+        source.pitch = pitch;
+        source.PlayDelayed(delay);
+    }
+
+    /// <summary>
+    /// The bank's clip of that name; the clips are blank placeholders.
+    /// </summary>
+    private AudioClip Clip(string name)
+    {
+        if (!_clips.TryGetValue(name, out AudioClip clip))
+        {
+            _clips[name] = clip = AudioClip.Create(name, 1, 1, 44100, false);
+        }
+        return clip;
     }
 
     public void Stop(eChannel channel, float fadeTime = 0f, bool all = false)
     {
-        Host.Print(channel + " stop");
+        _source[(int)channel].Stop();
     }
 
     public void Pause(eChannel channel)
     {
-        Host.Print(channel + " pause");
+        _source[(int)channel].Pause();
     }
 
     public void UnPause(eChannel channel)
     {
-        Host.Print(channel + " unpause");
+        _source[(int)channel].UnPause();
     }
 
     /// <summary>
@@ -44,6 +75,6 @@ public class SoundController : SingletonMonoBehaviour<SoundController>
     /// </summary>
     public void SetVolume(eAudioMixerGroup group, float value)
     {
-        Host.Print("vol " + group + " " + value.ToString("G6", CultureInfo.InvariantCulture));
+        _mixer.SetFloat(group.ToString(), value);
     }
 }

@@ -23,22 +23,30 @@ public class UIDialogOne : MonoBehaviour
     private void Update()
     {
         InputController input = SingletonMonoBehaviour<InputController>.Instance;
-        if (_wait || input == null)
+        if (!_wait && input != null)
         {
-            _wait = false;
-            return;
+            Read(input);
         }
+        _wait = false;
+    }
+
+    protected virtual void Read(InputController input)
+    {
         if (input.IsSelectDown(0))
         {
-            OujiStarManager.PlaySe(OujiStarManager.UiSoundEnum.OK);
-            gameObject.SetActive(false);
-            _eventYes.Invoke();
+            Close(OujiStarManager.UiSoundEnum.OK, _eventYes);
         }
         else if (input.IsChancelDown(0))
         {
-            OujiStarManager.PlaySe(OujiStarManager.UiSoundEnum.CANCEL);
-            gameObject.SetActive(false);
-            _eventCancel.Invoke();
+            Close(OujiStarManager.UiSoundEnum.CANCEL, _eventCancel);
         }
+    }
+
+    protected void Close(OujiStarManager.UiSoundEnum se, UnityEvent e)
+    {
+        OujiStarManager.PlaySe(se);
+        // Closed before the event, so a listener may open a dialog again.
+        gameObject.SetActive(false);
+        e.Invoke();
     }
 }

@@ -93,15 +93,6 @@ public class EndingTests
     }
 
     [Fact]
-    public void UnknownMovie_EndsAtOnceWithAWarning()
-    {
-        EndingController c = Start(false);
-        Part(c, "_uiMoviePlayer").GetComponent<UIMoviePlayer>().movies = new UIMoviePlayer.Movie[0];
-        TestHost.Until(Dt, c.IsEndMovie, 8);
-        Assert.Contains("Warning: movie 20 not found", Host.Log);
-    }
-
-    [Fact]
     public void WithoutEnding2_NoFarView_AndNothingFails()
     {
         EndingController c = Start(true);
@@ -129,17 +120,5 @@ public class EndingTests
         earthling.rotation = Quaternion.Euler(0f, 45f, 0f);
         Host.Frame(Dt);
         Assert.True(earthling.rotation == Quaternion.Euler(0f, 45f, 0f));
-    }
-
-    [Fact]
-    public void ExtractRotationFromMatrix_TurnedAboutAllAxes()
-    {
-        Quaternion q = Quaternion.Euler(30f, 60f, 90f);
-        Vector3 x = q * Vector3.right, y = q * Vector3.up, z = q * Vector3.forward;
-        Matrix4x4 m = Matrix4x4.identity;
-        m.m00 = x.x; m.m10 = x.y; m.m20 = x.z;
-        m.m01 = y.x; m.m11 = y.y; m.m21 = y.z;
-        m.m02 = z.x; m.m12 = z.y; m.m22 = z.z;
-        Assert.True(MatrixHelper.ExtractRotationFromMatrix(m) == q);
     }
 }

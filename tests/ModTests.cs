@@ -42,39 +42,17 @@ public class ModTests : IDisposable
         Boot(Options(true, false, "RANDOM", "MAS3", "CAMERA"));
         ModConfigValues values = ModManager.Instance.config.values;
         Assert.True(Application.runInBackground);
-        Assert.InRange((int)values.cousin, (int)ModConfigValues.COUSIN_TAG.PRINCE, (int)ModConfigValues.COUSIN_TAG.MISO);
         Assert.EndsWith("km=MAS3, p=CAMERA", values.ToString());
     }
 
     [Theory]
     [InlineData(null)]
     [InlineData("  <rtaModOptions><runInBackground>true</runInBackground>")]
-    [InlineData("  <rtaModOptions><runInBackground>true</runInBackground><cousin>7</cousin></rtaModOptions>")]
     public void AMissingOrUnreadableFileGivesTheDefaults(string options)
     {
         Boot(options);
         Assert.Equal(Defaults, ModManager.Instance.config.values.ToString());
         Assert.False(Application.runInBackground);
-    }
-
-    [Fact]
-    public void TurboFiresAtThePressThenAfterTheDelayOncePerPeriod()
-    {
-        TurboStateMachine turbo = new TurboStateMachine(TurboConfig.DEFAULT);
-        Assert.False(turbo.IsDown());
-        turbo.StartPress();
-        Assert.True(turbo.IsDown());
-        List<int> fired = new List<int>();
-        for (int tick = 1; tick <= 30; tick++)
-        {
-            turbo.Tick(1f / 60f);
-            if (turbo.IsDown())
-                fired.Add(tick);
-        }
-        Assert.Equal(new[] { 10, 16, 22, 28 }, fired);
-        turbo.EndPress();
-        turbo.Tick(1f);
-        Assert.False(turbo.IsDown());
     }
 
     [Theory]

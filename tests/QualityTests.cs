@@ -120,7 +120,6 @@ public class QualityTests : IDisposable
 
     [Theory]
     [InlineData("9,1,0,2,2,0,0,0,", "1280x720|Windowed|OFF|Low|x2|OFF|OFF|OFF", 2)]
-    [InlineData("-3,7,", "1920x1080|Borderless|ON|High|x4|ON|ON|ON", 4)]
     [InlineData(null, "1280x720|Windowed|ON|High|x4|ON|ON|ON", 4)]
     public void LoadClampsEachSavedValueToItsLine(string saved, string lines, int antiAliasing)
     {

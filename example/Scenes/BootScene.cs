@@ -18,7 +18,10 @@ public static class BootScene
         cover.AddComponent<Image>().color = Color.black;
         cover.SetActive(false);
         Root("InputController").AddComponent<MyGame.InputController>();
-        Root("SoundController").AddComponent<SoundController>();
+        GameObject sound = Root("SoundController");
+        foreach (string channel in System.Enum.GetNames(typeof(SoundController.eChannel)))
+            Scenes.Child(sound, channel).AddComponent<AudioSource>();
+        Host.AddFilled<SoundController>(sound);
         Root("QualityCheck").AddComponent<QualityCheck>();
         GameObject mod = Root("Mod");
         mod.AddComponent<Mod.LauncherSaveManager>();

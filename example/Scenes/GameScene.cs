@@ -133,6 +133,6 @@ public static class GameScene
 
     static Material Material(string name)
     {
-        return new Material(Shader.Find("Standard")) { name = name };
+        return new Material { name = name };
     }
 }

@@ -104,7 +104,7 @@ public static class MainMenuScene
 
     static void Icon(GameObject go, GAMEINFO_MIS mission, GameObject notClear)
     {
-        go.AddComponent<BoxCollider>().isTrigger = true;
+        go.AddComponent<BoxCollider>();
         EarchObject eo = go.AddComponent<EarchObject>();
         eo.missionNo = mission;
         eo.textID = mission == GAMEINFO_MIS.GAMEINFO_MIS_ENDING ? "UI_ERT_MIS_ED" : "UI_ERT_MIS_" + ((int)mission).ToString("D2");

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: Input, Screen, QualitySettings, rendering, colliders, Camera, Animator, ParticleSystem, layers.
+// Stand-in for the Unity engine: Input, Screen, QualitySettings, rendering, colliders, Camera, audio, Animator, ParticleSystem, layers.
 using System;
 using System.Collections.Generic;
 
@@ -9,7 +9,6 @@ namespace UnityEngine
         None = 0, Return = 13, Escape = 27, Space = 32,
         A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
         UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276,
-        F1 = 282,
     }
 
     public static class Input
@@ -80,18 +79,10 @@ namespace UnityEngine
     // ---------- assets ----------
     public class Material : Object
     {
-        internal Material() { }
-        public Material(Shader shader) { this.shader = shader; name = shader != null ? shader.name : ""; }
-        public Material(Material source) { name = source.name; shader = source.shader; renderQueue = source.renderQueue; color = source.color; }
-        public Shader shader { get; set; }
+        public Material() { }
+        public Material(Material source) { name = source.name; renderQueue = source.renderQueue; color = source.color; }
         public int renderQueue { get; set; } = 2000;
         public Color color { get; set; } = Color.white;
-    }
-
-    public sealed class Shader : Object
-    {
-        internal Shader() { }
-        public static Shader Find(string name) { return new Shader { name = name }; }
     }
 
     public sealed class MaterialPropertyBlock { }
@@ -152,7 +143,6 @@ namespace UnityEngine
     public class Collider : Component
     {
         public bool enabled { get; set; } = true;
-        public bool isTrigger { get; set; }
     }
     public class BoxCollider : Collider { }
     public class SphereCollider : Collider { }
@@ -190,6 +180,27 @@ namespace UnityEngine
 
     public sealed class AudioListener : Behaviour
     {
+    }
+
+    // ---------- Audio: the speaker; each play, stop, pause and unpause prints one line ----------
+    public sealed class AudioClip : Object
+    {
+        public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
+        {
+            return new AudioClip { name = name };
+        }
+    }
+
+    public sealed class AudioSource : Behaviour
+    {
+        public AudioClip clip { get; set; }
+        public bool loop { get; set; }
+        public float volume { get; set; } = 1f;
+        public float pitch { get; set; } = 1f;
+        public void PlayDelayed(float delay) { Host.Print(name + " " + clip.name); }
+        public void Stop() { Host.Print(name + " stop"); }
+        public void Pause() { Host.Print(name + " pause"); }
+        public void UnPause() { Host.Print(name + " unpause"); }
     }
 
     // ---------- Animator (host sets clipLength; currentState is the last state played) ----------
@@ -262,4 +273,17 @@ namespace UnityEngine
 namespace UnityEngine.Rendering
 {
     public enum ShadowCastingMode { Off, On } // only the namespace is imported
+}
+
+namespace UnityEngine.Audio
+{
+    // The mixer: setting an exposed volume prints it.
+    public sealed class AudioMixer : Object
+    {
+        public bool SetFloat(string name, float value)
+        {
+            Host.Print("vol " + name + " " + value.ToString("G6", System.Globalization.CultureInfo.InvariantCulture));
+            return true;
+        }
+    }
 }

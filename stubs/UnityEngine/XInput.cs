@@ -1,5 +1,5 @@
 // Stand-in for XInputDotNetPure (only its namespace is imported).
 namespace XInputDotNetPure
 {
-    public enum PlayerIndex { One, Two, Three, Four }
+    public enum PlayerIndex { }
 }

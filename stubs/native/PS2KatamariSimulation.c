@@ -10,9 +10,8 @@ typedef void (*PlayAnimationFn)(int playerNo, int animationID, float speed, int 
 
 static PropCollectedFn propCollected;
 static PlayAnimationFn playAnimation;
-static int propCount, catchCountB, lapseTime, remainTime, freeze, changeEffect, drawCollisionMesh;
-static int shootingMode[3];
-static float gravity[3], roll[9], hitOffset[MAXPROP], matrices[MAXPROP * 16];
+static int propCount, catchCountB, freeze;
+static float roll[9], hitOffset[MAXPROP], matrices[MAXPROP * 16];
 static unsigned char status[MAXPROP * 3];
 static char names[MAXPROP][64];
 static int collectQueue[MAXQUEUE], collectCount, animCount;
@@ -37,15 +36,12 @@ void Init(int arg0, float overrideSize, int mission)
     roll[0] = roll[4] = roll[8] = 1.0f;
 }
 
-void SetGravity(float x, float y, float z) { gravity[0] = x; gravity[1] = y; gravity[2] = z; }
-void SetDrawCollisionMesh(int draw) { drawCollisionMesh = draw; }
+void SetGravity(float x, float y, float z) { }
+void SetDrawCollisionMesh(int draw) { }
 
 void SetGameTime(int lapseTimeMs, int remain, int freezeFlag, int changeEff)
 {
-    lapseTime = lapseTimeMs;
-    remainTime = remain;
     freeze = freezeFlag;
-    changeEffect = changeEff;
 }
 
 /* Applies what the host queued since the last tick, unless the game is frozen. */
@@ -80,12 +76,7 @@ int GetPropAttached(unsigned char *buffer)
     return propCount;
 }
 
-void SetShootingMode(int player, int arg1, int arg2)
-{
-    shootingMode[0] = player;
-    shootingMode[1] = arg1;
-    shootingMode[2] = arg2;
-}
+void SetShootingMode(int player, int arg1, int arg2) { }
 
 void SetPropStopFlag(int monoControlIndex, int stop)
 {

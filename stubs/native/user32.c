@@ -1,4 +1,4 @@
-/* Stand-in for Windows user32: one screen and one game window (handle 1) whose title, style and place are kept. */
+/* Stand-in for Windows user32: one screen and one game window (handle 1) whose title and style are kept. */
 #include <stdint.h>
 #include <string.h>
 
@@ -9,7 +9,6 @@
 static int screenWidth = 1920, screenHeight = 1080;
 static char title[256];
 static uint32_t style = 0x00C70000;
-static int place[4];
 
 int GetSystemMetrics(int index) { return index == 0 ? screenWidth : index == 1 ? screenHeight : 0; }
 
@@ -56,10 +55,7 @@ intptr_t SetWindowLong(intptr_t hwnd, int index, int value)
 
 int SetWindowPos(intptr_t hwnd, int insertAfter, int x, int y, int cx, int cy, unsigned int flags)
 {
-    if (hwnd != WINDOW)
-        return 0;
-    place[0] = x; place[1] = y; place[2] = cx; place[3] = cy;
-    return 1;
+    return hwnd == WINDOW;
 }
 
 /* Host hooks. */
