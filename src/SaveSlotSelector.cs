@@ -85,10 +85,10 @@ public class SaveSlotSelector : MonoBehaviour
             _afterDialog = false;
             return;
         }
-        if (input.Pad(0).IsDown(InputStatus.KeyMap.Up) || input.Pad(0).IsDown(InputStatus.KeyMap.Down))
+        int cursor = UguiUtility.UpDown(input, _cursor, _text_slot.Length);
+        if (cursor != _cursor)
         {
-            int move = input.Pad(0).IsDown(InputStatus.KeyMap.Up) ? _text_slot.Length - 1 : 1;
-            _cursor = (_cursor + move) % _text_slot.Length;
+            _cursor = cursor;
             OujiStarManager.PlaySe(OujiStarManager.UiSoundEnum.CURSOR);
             Refresh();
         }

@@ -55,15 +55,22 @@ namespace MyGame
             {
                 return;
             }
-            int move = input.Pad(0).IsDown(InputStatus.KeyMap.Up) ? -1 : input.Pad(0).IsDown(InputStatus.KeyMap.Down) ? 1 : 0;
-            if (move != 0)
+            int focus = UpDown(input, _focusId, count);
+            if (focus != _focusId)
             {
-                _focusId = (_focusId + move + count) % count;
+                _focusId = focus;
                 if (OnFocusChange != null)
                 {
                     OnFocusChange(_menuID, _focusId, _focusLines[_focusId]);
                 }
             }
+        }
+
+        /// <summary>The cursor after Up/Down on pad 0, in a ring of count lines.</summary>
+        public static int UpDown(InputController input, int cursor, int count)
+        {
+            int move = input.Pad(0).IsDown(InputStatus.KeyMap.Up) ? count - 1 : input.Pad(0).IsDown(InputStatus.KeyMap.Down) ? 1 : 0;
+            return (cursor + move) % count;
         }
 
         public void SetText(string objectName, string text)
