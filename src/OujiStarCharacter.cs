@@ -5,7 +5,7 @@ using UnityEngine;
 /// <summary>
 /// The prince on his star and the star's main menu. While the menu is on, Up/Down choose Presents,
 /// Save or Sound and decide opens the chosen panel; the panels hand back with EnableMainMenu.
-/// The Earth screen shares the keys, so the menu is on only while the prince touches his star.
+/// The main menu enables this only while the star is the place shown.
 /// </summary>
 public class OujiStarCharacter : MonoBehaviour
 {
@@ -40,16 +40,6 @@ public class OujiStarCharacter : MonoBehaviour
     {
         UpdateCursor();
         UpdatePresentAnimator();
-    }
-
-    private void OnTriggerEnter(Collider other)
-    {
-        _mainMenu = true;
-    }
-
-    private void OnTriggerExit(Collider other)
-    {
-        _mainMenu = false;
     }
 
     private void Update()
@@ -139,7 +129,7 @@ public class OujiStarCharacter : MonoBehaviour
     }
 
     /// <summary>
-    /// After a load the prince stands at home again, touching his star, with the menu on its first entry.
+    /// After a load the prince stands at home again, with the menu on its first entry.
     /// </summary>
     public void SetTouchedHome()
     {

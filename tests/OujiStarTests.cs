@@ -1,4 +1,4 @@
-// The Prince's star on "UI_MainMenu": presents worn and taken off, saves and loads, volumes.
+// The Prince's star on "UI_MainMenu": the places moved with L1/R1, presents worn and taken off, saves and loads, volumes.
 using System;
 using System.IO;
 using System.Linq;
@@ -24,10 +24,10 @@ public class OujiStarTests
         Assert.DoesNotContain(Host.Log, l => l.StartsWith("Exception"));
     }
 
-    /// <summary>The prince touches his star, and the menu opens entry 0 presents, 1 save or 2 sound.</summary>
+    /// <summary>R1 moves from the Earth to the star, and its menu opens entry 0 presents, 1 save or 2 sound.</summary>
     static void Open(int entry)
     {
-        Host.Trigger(GameObject.Find("OujiStar"), true);
+        Key(KeyCode.E, 20);
         for (int i = 0; i < entry; i++)
             Key(KeyCode.DownArrow, 2);
         Key(KeyCode.Return);
@@ -39,6 +39,32 @@ public class OujiStarTests
         .Where(t => t.gameObject.activeSelf).Select(t => t.name));
 
     [Fact]
+    public void LAndRMoveRoundThePlacesAndOnlyThePlaceShownReadsTheKeys()
+    {
+        Start(() => G.siMission[1].u16ClearCount = 1);
+        string[] titles = { "Prince's Star", "Mushroom", "Earth", "Mushroom", "Prince's Star" };
+        for (int i = 0; i < titles.Length; i++)
+        {
+            Key(i < 3 ? KeyCode.E : KeyCode.Q, 20);
+            Assert.Equal(titles[i], Text("EarthCanvas/Title"));
+        }
+        Key(KeyCode.DownArrow);
+        Assert.True(Active("_go_menuCursor1"));
+        Assert.False(Active("Sphere"));         // the Earth is off: its globe does not turn
+        Key(KeyCode.Return);
+        Key(KeyCode.E, 20);                     // a panel is open: no move
+        Assert.Equal("Prince's Star", Text("EarthCanvas/Title"));
+        Key(KeyCode.Escape);
+        Key(KeyCode.Q, 20);
+        Host.Trigger(GameObject.Find("Icon02"), true);
+        Key(KeyCode.Return);
+        Key(KeyCode.E, 20);                     // the mission has started: no move, and nothing opens on the star
+        Assert.Equal("Earth", Text("EarthCanvas/Title"));
+        Assert.Contains("SE SELECT 10", Host.Log);
+        Assert.False(Active("_go_parent"));
+    }
+
+    [Fact]
     public void PresentIsWornFromTheRingAndTakenOff()
     {
         Start(() =>
@@ -46,10 +72,10 @@ public class OujiStarTests
             G.siGame.u8SwItem[0] = G.siGame.u8SwItem[1] = G.siGame.u8SwItem[2] = 1;
             G.siGame.u8ItemList[2] = 1;
         });
-        Assert.True(Active("_go_newPresent"));
         Key(KeyCode.Return);
-        Assert.False(Active("_go_present"));    // the menu listens only while the prince touches his star
+        Assert.False(Active("_go_present"));    // the star's menu reads no keys while the Earth is shown
         Open(0);
+        Assert.True(Active("_go_newPresent"));
         Assert.Equal("Sumo belt", Text("_text_presentName"));
         Key(KeyCode.Return);
         Assert.Equal(2, G.siGame.u8EquipItem);
@@ -136,7 +162,6 @@ public class OujiStarTests
         Key(KeyCode.UpArrow);
         Key(KeyCode.Return);
         GameObject star = GameObject.Find("OujiStar");
-        Host.Trigger(star, false);              // away from home...
         star.transform.localPosition = new Vector3(3f, 0f, 0f);
         Key(KeyCode.Return, 20);
         Assert.Equal(1, G.siMission[1].u16ClearCount);
@@ -145,9 +170,12 @@ public class OujiStarTests
         Assert.Equal(4, G.siGame.u8EquipItem);
         Assert.Equal(44, G.siMission.Length);
         Assert.False(Active("_go_parent"));
-        Assert.Equal(Vector3.zero, star.transform.localPosition);   // ...and home again, touching: the menu listens
+        Assert.Equal(Vector3.zero, star.transform.localPosition);   // home again: the menu listens
         Key(KeyCode.DownArrow, 1);
         Assert.True(Active("_go_menuCursor1"));
+        Key(KeyCode.Q, 20);                     // back on the Earth: the loaded progress opens 02
+        Host.Trigger(GameObject.Find("Icon02"), true);
+        Assert.Equal("Roll it up to 1m50cm", Text("EarthCanvas/EarthUI/Content"));
     }
 
     [Fact]

@@ -1,4 +1,4 @@
-// Builder of the "UI_MainMenu" scene: what the scene would hold (the Earth screen here, the Prince's star in OujiStarParts).
+// Builder of the "UI_MainMenu" scene: what the scene would hold (the Earth screen and the places' ring here, the Prince's star in OujiStarParts).
 using DefineEnum;
 using UnityEngine;
 using static Scenes;
@@ -100,6 +100,13 @@ public static class MainMenuScene
         Set(rotator, "_particleSystem", Child(earth, "Particles").AddComponent<ParticleSystem>());
 
         OujiStarParts.Build();
+
+        // The places moved with L1/R1, the Earth shown first.
+        MainMenuManager places = new GameObject("MainMenu").AddComponent<MainMenuManager>();
+        Set(places, "_uiCommon", uc);
+        Set(places, "_earchRotator", rotator);
+        Set(places, "_oujiStarCharacter", Object.FindObjectOfType<OujiStarCharacter>());
+        Set(places, "_go_guideLRButton", Get<GameObject>(Object.FindObjectOfType<UIOujiStar>(), "_go_guideLRButton"));
     }
 
     static void Icon(GameObject go, GAMEINFO_MIS mission, GameObject notClear)

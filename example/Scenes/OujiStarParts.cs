@@ -21,13 +21,13 @@ public static class OujiStarParts
         Get<GameObject[]>(guide, "_go_guideYesNoCancel")[0].SetActive(false);
         Get<GameObject[]>(guide, "_go_guideYesNoCancel")[1].SetActive(false);
 
-        // The star the prince touches, with its menu, the prince's camera and the prince wearing his presents.
+        // The star with its menu (on while the star is the place shown), the prince's camera and the prince wearing his presents.
         GameObject star = new GameObject("OujiStar");
-        star.AddComponent<SphereCollider>();
         OujiStarCharacter character = Host.AddFilled<OujiStarCharacter>(star, 3);
+        character.enabled = false;
         string[] entries = { "Presents", "Save", "Sound" };
         for (int i = 0; i < 3; i++)
-            Label(Get<GameObject[]>(character, "_go_menuCursor")[i], "> " + entries[i]);
+            Label(Get<GameObject[]>(character, "_go_menuCursor")[i], "> " + entries[i]).SetActive(i == 0);
         Label(Get<GameObject>(character, "_go_newPresent"), "NEW").SetActive(false);
         GameObject prince = Child(star, "Ouji");
         GameObject presents = Child(prince, "pre_root");
