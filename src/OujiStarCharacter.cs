@@ -50,18 +50,10 @@ public class OujiStarCharacter : MonoBehaviour
         {
             return;
         }
-        int move = 0;
-        if (input.Pad(0).IsDown(InputStatus.KeyMap.Up))
+        int menuIndex = UguiUtility.UpDown(input, _menuIndex, MENU_COUNT);
+        if (menuIndex != _menuIndex)
         {
-            move = MENU_COUNT - 1;
-        }
-        else if (input.Pad(0).IsDown(InputStatus.KeyMap.Down))
-        {
-            move = 1;
-        }
-        if (move != 0)
-        {
-            _menuIndex = (_menuIndex + move) % MENU_COUNT;
+            _menuIndex = menuIndex;
             OujiStarManager.PlaySe(OujiStarManager.UiSoundEnum.CURSOR);
             UpdateCursor();
         }
