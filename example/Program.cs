@@ -6,6 +6,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.PostProcessing;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
@@ -69,7 +70,7 @@ public static class Program
             case "minimize": NativeHooks.SetMinimized(true); break;
             case "restore": NativeHooks.SetMinimized(false); break;
             case "debuglog": Mod.ModDebug.LogAllGameObjectNames(); break;
-            case "show": Console.Write(Show()); break;
+            case "show": Console.Write(w.Length > 1 ? ShowOne(string.Join(" ", w.Skip(1))) : Show()); break;
             default: Console.WriteLine("unknown command: " + w[0]); break;
         }
     }
@@ -93,10 +94,7 @@ public static class Program
         var s = new System.Text.StringBuilder();
         var scenes = Enumerable.Range(0, SceneManager.sceneCount).Select(i => SceneManager.GetSceneAt(i).name);
         s.AppendLine("scenes: " + string.Join(", ", scenes));
-        var shown = scenes.Select(SceneManager.GetSceneByName).ToList();
-        if (GlobalWork.Instance != null)
-            shown.Insert(0, GlobalWork.Instance.gameObject.scene);
-        foreach (Scene sc in shown.Distinct())
+        foreach (Scene sc in Shown())
         {
             foreach (GameObject root in sc.GetRootGameObjects())
             {
@@ -120,6 +118,51 @@ public static class Program
         foreach (string l in Host.Log)
             s.AppendLine("> " + l);
         Host.Log.Clear();
+        return s.ToString();
+    }
+
+    /// <summary>The loaded scenes, after the persistent objects' scene.</summary>
+    static Scene[] Shown()
+    {
+        var shown = Enumerable.Range(0, SceneManager.sceneCount).Select(SceneManager.GetSceneAt).ToList();
+        if (GlobalWork.Instance != null)
+            shown.Insert(0, GlobalWork.Instance.gameObject.scene);
+        return shown.Distinct().ToArray();
+    }
+
+    /// <summary>One object's state (active or not): position, rotation, alphas, particles, post-processing, active children.</summary>
+    static string ShowOne(string name)
+    {
+        Transform t = Shown().SelectMany(sc => sc.GetRootGameObjects()).SelectMany(r => r.GetComponentsInChildren<Transform>(true)).FirstOrDefault(x => x.name == name);
+        if (t == null)
+            return "no object named " + name + "\n";
+        var s = new System.Text.StringBuilder();
+        var f = System.Globalization.CultureInfo.InvariantCulture;
+        GameObject go = t.gameObject;
+        s.AppendLine(PathOf(t) + ":");
+        s.AppendLine("active: " + go.activeInHierarchy);
+        s.AppendLine("position: " + t.localPosition);
+        s.AppendLine("rotation: " + t.localRotation.eulerAngles);
+        if (go.GetComponent<Graphic>() is Graphic g)
+            s.AppendLine("graphic alpha: " + g.color.a.ToString("F3", f));
+        if (go.GetComponent<CanvasRenderer>() is CanvasRenderer r)
+            s.AppendLine("renderer alpha: " + r.GetAlpha().ToString("F3", f));
+        if (go.GetComponent<CanvasGroup>() is CanvasGroup cg)
+            s.AppendLine("group alpha: " + cg.alpha.ToString("F3", f));
+        if (go.GetComponent<ParticleSystem>() is ParticleSystem ps)
+        {
+            var p = new ParticleSystem.Particle[ps.main.maxParticles];
+            int n = ps.GetParticles(p);
+            var a = p.Take(n).Select(x => x.color.a).DefaultIfEmpty().ToArray();
+            s.AppendLine(string.Format(f, "particles: {0}, alpha {1:F3}..{2:F3}", n, a.Min(), a.Max()));
+        }
+        if (go.GetComponent<Camera>() != null && go.GetComponent<PostProcessingBehaviour>() is PostProcessingBehaviour pb && pb.profile != null)
+        {
+            Func<PostProcessingModel, string> on = m => m.enabled ? "on" : "off";
+            s.AppendLine("post-processing: ambient occlusion " + on(pb.profile.ambientOcclusion) + ", vignette " + on(pb.profile.vignette)
+                + ", depth of field " + on(pb.profile.depthOfField));
+        }
+        s.AppendLine("children: " + string.Join(", ", t.Cast<Transform>().Where(c => c.gameObject.activeSelf).Select(c => c.name)));
         return s.ToString();
     }
 
