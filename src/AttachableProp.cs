@@ -28,6 +28,14 @@ public class AttachableProp : MonoBehaviour
     private bool mAttach;
     private float mAlpha = 1f;
 
+    /// <summary>The prop takes its slot in the stage's lists as it starts (a disabled copy does not).</summary>
+    void Start()
+    {
+        GlobalWork gWork = SingletonMonoBehaviour<GlobalWork>.Instance;
+        gWork.listProp[monoControlIndex] = gWork.monoCtrlIndex[monoControlIndex] = this;
+        gWork.activeProp[monoControlIndex] = true;
+    }
+
     public bool IsAttachedToKatamari
     {
         get { return mAttach; }

@@ -347,6 +347,8 @@ public class EndingController : MonoBehaviour
         Coroutine corTextKatari = default;
         Coroutine corTextDis = default;
 
+        // The ending's game runs in the ending mode from its first tick.
+        _gWork.u8GameMode = DefineEnum.GI_GMODE.GI_GMODE_ENDING;
         _gWork.manGame.enabled = true;
 
         _animator_oujiStar.gameObject.SetActive(true);

@@ -2,8 +2,9 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 
 /// <summary>
-/// The stage's manager: registers in gWork.manGame, ticks the scene's simulation every frame, commits
-/// the mission's result and keeps the music volume while paused.
+/// The stage's manager: registers in gWork.manGame with the stage's camera and scene top, ticks the
+/// scene's simulation and counts the stage's time down every frame, commits the mission's result and
+/// keeps the music volume while paused.
 /// </summary>
 public class GameManager : MonoBehaviour
 {
@@ -11,6 +12,8 @@ public class GameManager : MonoBehaviour
     /// <summary>Non-zero while the screen blur runs (versus mode refuses to pause then).</summary>
     public int sScrBlurSw;
     public bool isEndingKinoko;
+    public Camera camGame;
+    public GameObject objSceneTop;
 
     private GlobalWork gWork;
     private PS2KatamariSimulation mSimulation;
@@ -21,6 +24,12 @@ public class GameManager : MonoBehaviour
     {
         gWork = SingletonMonoBehaviour<GlobalWork>.Instance;
         gWork.manGame = this;
+        gWork.camGame[0] = camGame;
+        gWork.objSceneTop[gWork.playArea] = objSceneTop;
+        // The stage's props register themselves into empty slots as they start.
+        gWork.listProp = new AttachableProp[gWork.monoCtrlIndex.Length];
+        gWork.monoCtrlIndex = new AttachableProp[gWork.listProp.Length];
+        gWork.activeProp = new bool[gWork.listProp.Length];
     }
 
     void Update()
@@ -33,6 +42,23 @@ public class GameManager : MonoBehaviour
         {
             mSimulation.DoTick(Time.deltaTime);
             mSimulation.UpdateMono();
+        }
+        // The time runs in frames while the stage plays (the ending keeps no time, as DoTick); at 0 the stage
+        // leaves play (no pause while it fades) and ends as the return dialog's Yes ends it.
+        if (gWork.u8State == DefineEnum.GAMEINFO_STATE.GAMEINFO_STATE_PLAY && gWork.u8GameMode != DefineEnum.GI_GMODE.GI_GMODE_ENDING
+            && gWork.u8Pause == Define.OFF && gWork.u8SwFreeze == Define.OFF && gWork.u8SwTargetTimeNum == Define.ON
+            && gWork.s32RemainTime > 0 && --gWork.s32RemainTime == 0)
+        {
+            gWork.u8State = DefineEnum.GAMEINFO_STATE.GAMEINFO_STATE_GAMEOVER;
+            gWork.pauseMenu.StartCoroutine(gWork.pauseMenu.GoToOujiStar());
+        }
+        // The stage keeps nothing more at a clear, so its after-work is done at once.
+        gWork.su8StoreFlag = Define.OFF;
+        if (gWork.u8State == DefineEnum.GAMEINFO_STATE.GAMEINFO_STATE_EXIT)
+        {
+            gWork.u8State = DefineEnum.GAMEINFO_STATE.GAMEINFO_STATE_PLAY;
+            GameBreak.isStarDust = false;
+            SceneManager.LoadScene("UI_GameBreak");
         }
     }
 

@@ -561,7 +561,7 @@ public class PauseMenu : MonoBehaviour {
 		return false;
 	}
 
-	IEnumerator GoToOujiStar() {
+	public IEnumerator GoToOujiStar() {
 		MsgSys		msgSys;
 		Image		image;
 		float		a;

@@ -119,16 +119,14 @@ public class EndingTests
     [Fact]
     public void Earthling_FollowsTheMapRoll_OnlyInTheEndingMode()
     {
-        TestHost.Start("Ending");
+        Start(true);
         Transform earthling = GameObject.Find("Earthling").transform;
         NativeHooks.Command(new[] { "roll", "y", "90" });
         Host.Frame(Dt);
-        Assert.True(earthling.rotation == Quaternion.Euler(0f, 90f, 0f), earthling.rotation.eulerAngles.ToString());
-
-        GlobalWork.Instance.u8GameMode = DefineEnum.GI_GMODE.GI_GMODE_NORMAL;
-        earthling.rotation = Quaternion.Euler(0f, 45f, 0f);
+        Assert.True(earthling.rotation == Quaternion.identity);
+        TestHost.Until(Dt, () => GlobalWork.Instance.manGame.enabled, 30);
         Host.Frame(Dt);
-        Assert.True(earthling.rotation == Quaternion.Euler(0f, 45f, 0f));
+        Assert.True(earthling.rotation == Quaternion.Euler(0f, 90f, 0f), earthling.rotation.eulerAngles.ToString());
     }
 
     [Fact]

@@ -42,6 +42,7 @@ public class InGameTests
         Assert.Equal(1, W.dicCollectedCategory[3]);
         Assert.Equal(" Eraser ", At("PropHUD", "PropCanvas3D/ItemCircleSet/Circle_back0/CollectedPropName").GetComponent<Text>().text);
         Assert.NotNull(At("PropHUD", "PropCanvas3D/Prop5(Clone)"));
+        Assert.Same(GameObject.Find("Prop5").GetComponent<AttachableProp>(), W.monoCtrlIndex[5]);
         Host.Frames(10);
         Assert.True(At("PropHUD", "PropCanvas3D/ItemCircleSet/Circle_back0").gameObject.activeInHierarchy);
         Assert.True(At("PropHUD", "PropCanvas3D/ItemCircleSet/Circle_back0/window_name").gameObject.activeSelf);
@@ -133,6 +134,24 @@ public class InGameTests
         W.s32RemainTime = 270;
         Host.Frame();
         Assert.Equal("09", TimerText("CountDown_last"));
+    }
+
+    [Fact]
+    public void TheTimeCountsDownWhileNotPausedAndItsEndGoesToTheResult()
+    {
+        Start();
+        W.s32RemainTime = 40;
+        W.katamariDiameterInt[0] = 800;
+        GameBreak.isStarDust = false;
+        Host.Press(KeyCode.Space);
+        Host.Frames(10);
+        Assert.Equal(39, W.s32RemainTime);
+        Host.Press(KeyCode.Space);
+        Host.Log.Clear();
+        TestHost.Until(1f / 30, () => Host.Log.Contains("Scene loaded: UI_GameBreak"), 100);
+        Host.Frames(5);
+        Assert.Single(Host.Log, l => l.StartsWith("Scene loaded"));
+        Assert.True(GameBreak.isStarDust);
     }
 
     [Fact]

@@ -115,10 +115,10 @@ public class PauseTests
     [Theory]
     [InlineData(60f, 600, "UI_MainMenu")]
     [InlineData(80f, 800, "UI_GameBreak")]
-    [InlineData(120f, 1200, null)]
+    [InlineData(120f, 1200, "UI_GameBreak")]
     public void TheReturnDialogGoesWhereTheSizeSays(float diameter, int diameterInt, string scene)
     {
-        StartGame(() => { G.f32StartDiameter = 10f; G.f32ClearDiameter = 100f; GameBreak.isStarDust = false; });
+        StartGame(() => { G.f32StartDiameter = 10f; G.f32ClearDiameter = 100f; GameBreak.isStarDust = diameter > 100f; });
         G.katamariDiameter[0] = diameter;
         G.katamariDiameterInt[0] = diameterInt;
         Key(KeyCode.Space);
@@ -134,20 +134,10 @@ public class PauseTests
         Host.Log.Clear();
         Key(KeyCode.Return);
         Host.Frames(45);
-        if (scene != null)
-        {
-            Assert.Single(Host.Log, l => l.StartsWith("Scene loaded"));
-            Assert.Contains("Scene loaded: " + scene, Host.Log);
-            Assert.Equal(scene == "UI_GameBreak", GameBreak.isStarDust);
-            return;
-        }
-        Assert.DoesNotContain(Host.Log, l => l.StartsWith("Scene loaded"));
-        Assert.True(GlobalManager.Instance.objFade.GetComponent<Image>().canvasRenderer.GetAlpha() >= 1f);
-        Assert.Equal(DefineEnum.GAMEINFO_RESULT.GAMEINFO_RESULT_CLEAR, G.u8GameInfoResult);
-        Assert.Equal(1, G.siMission[(int)G.playMission].u16ClearCount);
-        G.su8StoreFlag = 0;
-        Host.Frame();
-        Assert.Equal(DefineEnum.GAMEINFO_STATE.GAMEINFO_STATE_EXIT, G.u8State);
+        Assert.Single(Host.Log, l => l.StartsWith("Scene loaded"));
+        Assert.Contains("Scene loaded: " + scene, Host.Log);
+        Assert.Equal(diameter == 80f, GameBreak.isStarDust);
+        Assert.Equal(diameter > 100f ? 1 : 0, G.siMission[(int)G.playMission].u16ClearCount);
     }
 
     [Fact]

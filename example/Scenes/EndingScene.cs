@@ -6,7 +6,6 @@ public static class EndingScene
 {
     public static void Build()
     {
-        GlobalWork.Instance.u8GameMode = DefineEnum.GI_GMODE.GI_GMODE_ENDING;
         GameObject game = new GameObject("GameManager");
         game.AddComponent<Camera>().targetTexture = new RenderTexture(1280, 720, 24);
         game.AddComponent<GameManager>().enabled = false;

@@ -9,14 +9,14 @@ public static class GameScene
 {
     public static void Build()
     {
-        GlobalWork gWork = GlobalWork.Instance;
-        new GameObject("GameManager").AddComponent<GameManager>().hudController = BuildHUDController();
+        GameManager manager = new GameObject("GameManager").AddComponent<GameManager>();
+        manager.hudController = BuildHUDController();
 
         GameObject player = new GameObject("Player1");
         player.AddComponent<Player>();
         player.AddComponent<CharacterAnimationController>();
         Child(player, "PrinceModel").AddComponent<Animator>();
-        gWork.camGame[0] = new GameObject("GameCamera").AddComponent<Camera>();
+        manager.camGame = new GameObject("GameCamera").AddComponent<Camera>();
 
         GameObject princeCanvas = new GameObject("PrinceCanvas3D");
         princeCanvas.AddComponent<Canvas>();
@@ -24,10 +24,7 @@ public static class GameScene
         BuildPropCanvas();
         HUDManager hud = new GameObject("HUDManager").AddComponent<HUDManager>();
 
-        GameObject top = new GameObject("SceneTop0");
-        gWork.objSceneTop[0] = top;
-        gWork.playArea = 0;
-        gWork.listProp = new AttachableProp[15];
+        GameObject top = manager.objSceneTop = new GameObject("SceneTop0");
         Prop(top, "Prop5", 5, 10, 3);
         Prop(top, "Prop6", 6, 11, 3);
         Prop(top, "Prop7", 7, 20, 7);
@@ -114,10 +111,9 @@ public static class GameScene
         Child(group, "CollectProp_2D").AddComponent<RawImage>();
     }
 
-    /// <summary>A prop registered in its simulation slot, as the stage's loader would.</summary>
+    /// <summary>A prop in its simulation slot.</summary>
     static AttachableProp Prop(GameObject parent, string name, int index, int nameIdx, short category)
     {
-        GlobalWork gWork = GlobalWork.Instance;
         GameObject go = Child(parent, name);
         go.AddComponent<MeshRenderer>();
         go.AddComponent<MeshCollider>();
@@ -126,8 +122,6 @@ public static class GameScene
         p.u16MonoNameIdx = nameIdx;
         p.u8MonoCategory = category;
         p.f32Radius = 1f;
-        gWork.listProp[index] = gWork.monoCtrlIndex[index] = p;
-        gWork.activeProp[index] = true;
         return p;
     }
 
