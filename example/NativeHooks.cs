@@ -16,17 +16,11 @@ public static class NativeHooks
     [DllImport(Simulation)] static extern void Stub_SetPlacementName(int idx, string name);
     [DllImport(Simulation)] static extern void Stub_SetHitOffsetGround(int idx, float offset);
     [DllImport(Simulation)] static extern void Stub_SetMapRollMatrix(float[] m9);
-    [DllImport(User32)] static extern void Stub_SetScreenSize(int width, int height);
     [DllImport(User32)] static extern void Stub_SetMinimized(int minimized);
 
     public static void SetMinimized(bool minimized)
     {
         Stub_SetMinimized(minimized ? 1 : 0);
-    }
-
-    public static void SetScreenSize(int w, int h)
-    {
-        Stub_SetScreenSize(w, h);
     }
 
     /// <summary>

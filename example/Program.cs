@@ -199,17 +199,15 @@ public static class Program
             }
             bool last = i == parts.Length - 1;
             FieldInfo f = type.GetField(name, Members);
-            PropertyInfo p = f == null ? type.GetProperty(name, Members) : null;
-            if (f == null && p == null)
+            if (f == null)
                 throw new ArgumentException("no member " + name + " in " + type.Name);
-            Type mt = f != null ? f.FieldType : p.PropertyType;
+            Type mt = f.FieldType;
             if (index == null && last)
             {
-                object v = Convert(value, mt);
-                if (f != null) f.SetValue(target, v); else p.SetValue(target, v);
+                f.SetValue(target, Convert(value, mt));
                 return;
             }
-            object member = f != null ? f.GetValue(target) : p.GetValue(target);
+            object member = f.GetValue(target);
             if (index != null)
             {
                 if (member is IList list)
@@ -234,9 +232,7 @@ public static class Program
     static object Convert(string value, Type t)
     {
         if (t.IsEnum)
-            return int.TryParse(value, out int n) ? Enum.ToObject(t, n) : Enum.Parse(t, value);
-        if (t == typeof(string))
-            return value;
+            return Enum.Parse(t, value);
         return System.Convert.ChangeType(value, t, System.Globalization.CultureInfo.InvariantCulture);
     }
 }

@@ -14,7 +14,6 @@ namespace UnityEngine
         [NonSerialized] internal SceneData m_scene;
         public int layer { get; set; }
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, new Type[0]) { }
         public GameObject(string name, params Type[] components)
         {
@@ -43,7 +42,7 @@ namespace UnityEngine
         }
 
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
-        public Component AddComponent(Type type) { return Engine.AddComponent(this, type, true); }
+        public Component AddComponent(Type type) { return Engine.AddComponent(this, type); }
 
         public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
         public Component GetComponent(Type type) { foreach (Component c in m_comps) if (type.IsInstanceOfType(c)) return c; return null; }
@@ -63,12 +62,11 @@ namespace UnityEngine
             return false;
         }
 
-        // Active object by name; "a/b" is an active b whose parent is a; a leading "/" anchors at a root.
+        // Active object by name; "a/b" is an active b whose parent is a.
         public static GameObject Find(string name)
         {
             if (string.IsNullOrEmpty(name)) return null;
-            bool rooted = name.StartsWith("/");
-            string[] parts = name.Trim('/').Split('/');
+            string[] parts = name.Split('/');
             foreach (GameObject go in Engine.objects.ToArray())
             {
                 if (go.m_destroyed || !go.activeInHierarchy || go.m_name != parts[parts.Length - 1]) continue;
@@ -79,7 +77,7 @@ namespace UnityEngine
                     t = t.m_parent;
                     ok = t != null && t.m_go.m_name == parts[i];
                 }
-                if (ok && (!rooted || t.m_parent == null)) return go;
+                if (ok) return go;
             }
             return null;
         }
@@ -98,7 +96,6 @@ namespace UnityEngine
         public GameObject gameObject { get { return m_go; } }
         public Transform transform { get { return m_go?.m_transform; } }
         public T GetComponent<T>() { return m_go.GetComponent<T>(); }
-        public T[] GetComponents<T>() { return m_go.GetComponents<T>(); }
         public T GetComponentInChildren<T>() { return m_go.GetComponentInChildren<T>(); }
         public T[] GetComponentsInChildren<T>() { return m_go.GetComponentsInChildren<T>(false); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) { return m_go.GetComponentsInChildren<T>(includeInactive); }

@@ -31,12 +31,12 @@ namespace UnityEngine
             }
         }
 
-        public static void Trigger(GameObject go, bool enter, Collider other = null)
+        public static void Trigger(GameObject go, bool enter)
         {
             // As physics: nothing for an inactive object or one whose colliders are all disabled.
             if (!go || !go.activeInHierarchy || (go.GetComponent<Collider>() != null && !System.Array.Exists(go.GetComponents<Collider>(), c => c.enabled))) return;
             foreach (Component c in go.m_comps.ToArray())
-                if (c is MonoBehaviour mb) Engine.CallByName(mb, enter ? "OnTriggerEnter" : "OnTriggerExit", other);
+                if (c is MonoBehaviour mb) Engine.CallByName(mb, enter ? "OnTriggerEnter" : "OnTriggerExit");
         }
 
         public static T AddFilled<T>(GameObject go, int arrayLength = 1) where T : Component
@@ -69,11 +69,6 @@ namespace UnityEngine
         static Type Fillable(Type t)
         {
             if (!typeof(Object).IsAssignableFrom(t)) return null;
-            if (t == typeof(Renderer)) return typeof(MeshRenderer);
-            if (t == typeof(Collider)) return typeof(BoxCollider);
-            if (t == typeof(UI.Graphic)) return typeof(UI.Image);
-            if (t == typeof(TMPro.TMP_Text)) return typeof(TMPro.TextMeshProUGUI);
-            if (t == typeof(Texture)) return typeof(Texture2D);
             return t.IsAbstract || t == typeof(Object) || t == typeof(Component) ? null : t;
         }
 
@@ -86,12 +81,6 @@ namespace UnityEngine
                 g.transform.SetParent(owner.transform, false);
                 if (c == typeof(GameObject)) return g;
                 return typeof(Transform).IsAssignableFrom(c) ? g.transform : g.AddComponent(c);
-            }
-            if (typeof(ScriptableObject).IsAssignableFrom(c))
-            {
-                ScriptableObject so = ScriptableObject.CreateInstance(c);
-                so.name = name;
-                return so;
             }
             Object o = (Object)Activator.CreateInstance(c, true);
             o.name = name;
@@ -178,11 +167,11 @@ namespace UnityEngine
             if (r is IEnumerator e2 && target is MonoBehaviour mb) StartCoroutine(mb, e2);
         }
 
-        internal static void CallByName(MonoBehaviour mb, string name, object arg)
+        internal static void CallByName(MonoBehaviour mb, string name)
         {
             MethodInfo m = FindMethod(mb.GetType(), name, 1);
-            object[] args = new[] { arg };
-            if (m == null || (arg != null && !m.GetParameters()[0].ParameterType.IsInstanceOfType(arg))) { m = FindMethod(mb.GetType(), name, 0); args = null; }
+            object[] args = new object[1];
+            if (m == null) { m = FindMethod(mb.GetType(), name, 0); args = null; }
             if (m == null) return;
             object r;
             try { r = m.Invoke(mb, args); }
@@ -228,7 +217,7 @@ namespace UnityEngine
             finally { owner = prev; }
         }
 
-        internal static Component AddComponent(GameObject go, Type type, bool require)
+        internal static Component AddComponent(GameObject go, Type type)
         {
             if (!Object.Alive(go)) return null;
             if (type == typeof(Transform)) return go.m_transform;
@@ -245,9 +234,8 @@ namespace UnityEngine
                 return r;
             }
             if (type.IsAbstract || !typeof(Component).IsAssignableFrom(type)) { Debug.LogError("Cannot add component of type " + type.Name); return null; }
-            if (require)
-                foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
-                    if (go.GetComponent(rc.m_Type0) == null) AddComponent(go, rc.m_Type0, true);
+            foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
+                if (go.GetComponent(rc.m_Type0) == null) AddComponent(go, rc.m_Type0);
             Component c = CreateComponent(go, type);
             if (c is Behaviour b) Wake(b);
             return c;
@@ -365,7 +353,6 @@ namespace UnityEngine
             foreach (GameObject go in objects.ToArray())
             {
                 if (go.m_destroyed || !go.activeInHierarchy) continue;
-                if (type == typeof(GameObject)) { l.Add(go as T); continue; }
                 foreach (Component c in go.m_comps) if (type.IsInstanceOfType(c)) l.Add(c as T);
             }
             return l;
@@ -561,7 +548,7 @@ namespace UnityEngine
                 if (!Object.Alive(i.owner)) { invokes.Remove(i); continue; }
                 if (Time.s_time + 1e-6 < i.due) continue;
                 invokes.Remove(i);
-                CallByName(i.owner, i.name, null);
+                CallByName(i.owner, i.name);
             }
         }
 

@@ -71,7 +71,7 @@ namespace UnityEngine
     {
         static readonly Dictionary<string, int> s_layers = new Dictionary<string, int>
         {
-            { "Default", 0 }, { "TransparentFX", 1 }, { "Ignore Raycast", 2 }, { "Water", 4 }, { "UI", 5 }, { "HUDTop", 8 }, { "HUDProp", 9 },
+            { "Default", 0 }, { "HUDTop", 8 }, { "HUDProp", 9 },
         };
         public static int NameToLayer(string layerName) { return layerName != null && s_layers.TryGetValue(layerName, out int l) ? l : -1; }
     }

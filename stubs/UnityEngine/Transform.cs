@@ -27,7 +27,7 @@ namespace UnityEngine
             get { return m_parent == null ? m_rot : m_parent.rotation * m_rot; }
             set { m_rot = m_parent == null ? value : Quaternion.Inverse(m_parent.rotation) * value; }
         }
-        public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
+        public Vector3 eulerAngles { get { return rotation.eulerAngles; } }
         public Vector3 lossyScale { get { return m_parent == null ? m_scale : Vector3.Scale(m_parent.lossyScale, m_scale); } }
         public Vector3 forward { get { return rotation * Vector3.forward; } }
 

@@ -59,8 +59,6 @@ int SetWindowPos(intptr_t hwnd, int insertAfter, int x, int y, int cx, int cy, u
 }
 
 /* Host hooks. */
-void Stub_SetScreenSize(int width, int height) { screenWidth = width; screenHeight = height; }
-
 void Stub_SetMinimized(int minimized)
 {
     if (minimized)
