@@ -63,6 +63,9 @@ public class EarchRotator : MonoBehaviour
 
     private bool _noInput = true;
 
+    /// <summary>The idle wait that runs; a new one stops it.</summary>
+    private Coroutine _corNoInputRotation;
+
     private bool _processMessage = false;
 
     private InputController _input;
@@ -352,7 +355,7 @@ public class EarchRotator : MonoBehaviour
         }
 
         _noInput = true;
-        StartCoroutine(NoInputRotation());
+        _corNoInputRotation = StartCoroutine(NoInputRotation());
         _goToMoonAnimator.gameObject.SetActive(false);
 
         if (_setedOujiRotaion)
@@ -480,10 +483,11 @@ public class EarchRotator : MonoBehaviour
                     _animator_ouji.speed = 0.35f;
                 }
                 // A new idle coroutine is started only on the frame input goes from active to
-                // idle, so one runs per idle stretch.
+                // idle, and it replaces the one before, so one runs per idle stretch.
                 if (!_noInput)
                 {
-                    StartCoroutine(NoInputRotation());
+                    if (_corNoInputRotation != null) StopCoroutine(_corNoInputRotation);
+                    _corNoInputRotation = StartCoroutine(NoInputRotation());
                 }
                 _noInput = true;
             }
@@ -644,7 +648,8 @@ public class EarchRotator : MonoBehaviour
             if (update == UICommon.Type.NON)
             {
                 _noInput = true;
-                StartCoroutine(NoInputRotation());
+                if (_corNoInputRotation != null) StopCoroutine(_corNoInputRotation);
+                _corNoInputRotation = StartCoroutine(NoInputRotation());
                 _canSelectMission = true;
 
                 yield break;

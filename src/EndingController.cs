@@ -185,7 +185,8 @@ public class EndingController : MonoBehaviour
             {
                 // Ending cameras draw into the same render texture as the game camera so the
                 // output goes to the same place.
-                this._cameraBack.targetTexture = cam.targetTexture;
+                if (this._cameraBack != null)
+                    this._cameraBack.targetTexture = cam.targetTexture;
                 this._cameraKinoko.targetTexture = cam.targetTexture;
                 this._camera.targetTexture = cam.targetTexture;
             }

@@ -172,6 +172,14 @@ public class HUDManager : MonoBehaviour
 		}
 	}
 
+	private void OnDestroy()
+	{
+		// The render texture that Start made goes with the HUD.
+		if(renderTexture_mono != null) {
+			Destroy(renderTexture_mono);
+		}
+	}
+
 	/// <summary>
 	/// Mirrors player 1's jump and 180 turn on the HUD character clone; base position and rotation
 	/// come from SetupCharacterElement and are restored whenever the jump ends or the game

@@ -104,6 +104,14 @@ public class OujiStarCharacter : MonoBehaviour
         return _renderTexture;
     }
 
+    private void OnDestroy()
+    {
+        if (_renderTexture != null)
+        {
+            Destroy(_renderTexture);
+        }
+    }
+
     public void EnableMainMenu()
     {
         _mainMenu = true;

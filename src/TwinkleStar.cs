@@ -124,9 +124,9 @@ public class TwinkleStar : MonoBehaviour {
             for (int i = 0; i < amount; ++i)
             {
                 
-                // A particle is dimmed when the roll is below 100 minus wholePercent, so 50 means
-                // about half of the stars change alpha on each pass.
-                if ( Random.Range(0, 100) < 100- wholePercent)
+                // A particle is dimmed when the roll is below wholePercent, so 50 means about half
+                // of the stars change alpha on each pass.
+                if ( Random.Range(0, 100) < wholePercent)
                 {
                     // Particle.color is a struct copy, so the edited alpha only applies after
                     // being written back into the array and passed to SetParticles.

@@ -165,6 +165,15 @@ public class UICommon : MonoBehaviour {
         yield break;
     }
 
+    void OnDestroy()
+    {
+        // The render texture that Start made goes with this screen.
+        if (_texture != null)
+        {
+            Destroy(_texture);
+        }
+    }
+
     //-------------------------->>
     //ガイドの更新
     //<<--------------------------

@@ -10,7 +10,7 @@ public class UIRotator : MonoBehaviour
 
     [SerializeField] private float _speed;
 
-    private Quaternion _q;
+    private Quaternion _q = Quaternion.identity;
 
     private void Start()
     {

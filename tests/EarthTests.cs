@@ -70,6 +70,14 @@ public class EarthTests
         Host.SetKey(KeyCode.RightArrow, false);
         Assert.InRange(sphere.rotation.eulerAngles.y, 69f, 71f);
         Assert.Equal(90f, GameObject.Find("EarthPrince").transform.localRotation.eulerAngles.y, 1);
+
+        // A touch of an arrow between two of the idle wait's checks starts its 15 s again.
+        Host.Frames(315);
+        Host.Press(KeyCode.UpArrow);
+        Host.Frames(2);
+        Quaternion turned = sphere.rotation;
+        Host.Frames(180);
+        Assert.True(turned == sphere.rotation);
     }
 
     [Fact]

@@ -93,10 +93,11 @@ public class EndingTests
     }
 
     [Fact]
-    public void WithoutEnding2_NoFarView_AndNothingFails()
+    public void WithoutEnding2OrTheBackCamera_NoFarView_AndNothingFails()
     {
         EndingController c = Start(true);
         UnityEngine.Object.Destroy(c.ending2.gameObject);
+        Scenes.Set(c, "_cameraBack", null);
         TestHost.Until(Dt, () => Part(c, "_animator_kinoko").activeSelf, 200);
         TestHost.Until(Dt, () => !Part(c, "_animator_kinoko").activeSelf, 60);
         Host.Frames(20, Dt);

@@ -163,5 +163,11 @@ public class ResultTests
         Assert.Equal(100, sky.GetParticles(p));
         Assert.Contains(p, x => x.color.a < 1f);
         Assert.All(p, x => Assert.InRange(x.color.a, 0.5f, 1f));
+
+        // wholePercent is the share that twinkles: at 100 every star changes on each pass.
+        Scenes.Set(sky.GetComponent<TwinkleStar>(), "wholePercent", 100);
+        Host.Frames(6, Dt);
+        sky.GetParticles(p);
+        Assert.All(p, x => Assert.True(x.color.a < 1f));
     }
 }
